@@ -16,7 +16,7 @@ internal unsafe partial class Module1
         // freeing, so a null container passed with bit 0 set is torn down but never freed.
         if (((uint)flags & 1) != 0 && container != null)
         {
-            gny(container);
+            egm(container);
         }
         return container;
     }
@@ -102,10 +102,10 @@ internal unsafe partial class Module1
 
     internal static void fqq(ItemNum* itemNum, DiskFile* diskFile)
     {
-        glc(diskFile);
+        PrepareDiskFile(diskFile);
         // The disk file step runs before the base annotation write; changing the order changes the
         // stream layout.
-        ebw((Annotation*)itemNum, diskFile);
+        SaveAnnotation((Annotation*)itemNum, diskFile);
     }
 
     internal static int fqz(ItemNum* itemNum)
@@ -117,6 +117,11 @@ internal unsafe partial class Module1
 
     internal static void RegisterDesignObjClasses()
     {
+        mapsWrapperClass = newAcRxClass("MapsWrapper", "AcDbEntity", &ggw);
+        mapsContainerClass = newAcRxClass("MapsContainer", "MapsWrapper", &gha);
+        mapsDbArchiveClass = newAcRxClass("MapsDbArchive", "AcDbObject", &ghe);
+        mapDesignObjClass = newAcRxClass("MapDesignObj", "MapsWrapper", &ghi);
+        calvezaMapWrapperClass = newAcRxClass("CALVEZAMapWrapper", "MapsWrapper", &ghm);
     }
 
     internal static Acad.ErrorStatus frn(MapDesignObj* mapObj, AcDbDwgFiler* filer)
@@ -154,7 +159,7 @@ internal unsafe partial class Module1
         {
             // The object is opened for write before the node is inserted, and the modified state
             // is recorded after, so the insert is part of the same change.
-            gtl((AcDbObject*)mapObj, 1, 1);
+            AssertWriteEnabled((AcDbObject*)mapObj, 1, 1);
             num = hjd(pDesObj, newNode, nodePosIsAbs);
             hjc((AcDbEntity*)mapObj, 1);
         }
@@ -264,14 +269,14 @@ internal unsafe partial class Module1
     {
         // Marks the object as open for write before reading DXF, because reading replaces its
         // state.
-        gtl((AcDbObject*)wrapper, 1, 1);
+        AssertWriteEnabled((AcDbObject*)wrapper, 1, 1);
         return hlx((AcDbEntity*)wrapper, filer);
     }
 
     internal static Acad.ErrorStatus ftw(MapsWrapper* wrapper, AcDbDxfFiler* filer)
     {
         // Asserts read access before writing DXF out; nothing is modified.
-        gsz((AcDbObject*)wrapper);
+        AssertReadEnabled((AcDbObject*)wrapper);
         return hlw((AcDbEntity*)wrapper, filer);
     }
 
@@ -354,7 +359,7 @@ internal unsafe partial class Module1
     {
         // The object is opened for write even though no grip is moved and success is returned, so
         // the object is still flagged as modified.
-        gtl((AcDbObject*)wrapper, 1, 1);
+        AssertWriteEnabled((AcDbObject*)wrapper, 1, 1);
         return 0;
     }
 
@@ -384,7 +389,7 @@ internal unsafe partial class Module1
 
     internal static void fwh(OvalConn* conn, AcGePoint3d* point1, AcGePoint3d* point2, Point3D* offset, int colour, AcDbObjectId layerId, AcDbObjectId lineTypeId)
     {
-        gko(offset);
+        DestroyPoint3D(offset);
     }
 
     internal static int fwl(OvalConn* conn, ItemStruct* item, AcGeVector3d* xAxis, AcGeVector3d* yAxis, int openEnd, EntityList* newEnts)
@@ -394,7 +399,7 @@ internal unsafe partial class Module1
 
     internal static int fxj(FishPlateRectConn* conn, AcGiViewportDraw* viewport, Point3D* offset, int layerColour, AcDbObjectId lineTypeId, int reserved1, double reserved2, double reserved3, int plotting, int create2D, int drawFlange, AcDbObjectId layerId, int asHidden)
     {
-        gko(offset);
+        DestroyPoint3D(offset);
         return 0;
     }
 
@@ -405,7 +410,7 @@ internal unsafe partial class Module1
 
     internal static AcGePoint3d* fyq(TextGripData* gripData, AcGePoint3d* point)
     {
-        gki(point, (AcGePoint3d*)gripData);
+        CopyPoint(point, (AcGePoint3d*)gripData);
         return point;
     }
 
@@ -472,7 +477,7 @@ internal unsafe partial class Module1
     {
         if (buffer != null)
         {
-            gkl(buffer);
+            FreeMemory(buffer);
         }
         return true;
     }
@@ -581,7 +586,7 @@ internal unsafe partial class Module1
 
     internal static void* gck(CircConn* conn, uint flags)
     {
-        elr(conn);
+        DestroyConnBase((ConnBase*)conn);
         if (((uint)flags & 1) != 0)
         {
             delete(conn);
@@ -591,7 +596,7 @@ internal unsafe partial class Module1
 
     internal static void* gcm(RectConn* conn, uint flags)
     {
-        fwn(conn);
+        DestroyConnBase((ConnBase*)conn);
         if (((uint)flags & 1) != 0)
         {
             delete(conn);
@@ -601,7 +606,7 @@ internal unsafe partial class Module1
 
     internal static void* gco(OvalConn* conn, uint flags)
     {
-        fvt(conn);
+        DestroyConnBase((ConnBase*)conn);
         if (((uint)flags & 1) != 0)
         {
             delete(conn);
@@ -731,7 +736,7 @@ internal unsafe partial class Module1
         {
             if (ptr != null)
             {
-                ptr2 = ebu(ptr);
+                ptr2 = ConstructAnnotation(ptr);
                 flag = true;
             }
             else
@@ -845,7 +850,7 @@ internal unsafe partial class Module1
         {
             if (ptr != null)
             {
-                ptr2 = eau(ptr);
+                ptr2 = ConstructAliasTexts(ptr);
                 flag = true;
             }
             else
@@ -866,7 +871,7 @@ internal unsafe partial class Module1
 
     internal static AliasTexts* gdl(AliasTexts* target, AliasTexts* source)
     {
-        gcz((Annotation*)target, (Annotation*)source);
+        CopyAnnotationData((Annotation*)source, (Annotation*)target);
         return target;
     }
 
@@ -965,7 +970,7 @@ internal unsafe partial class Module1
         {
             if (ptr != null)
             {
-                ptr2 = enp(ptr, 0);
+                ptr2 = ConstructCustomObjText(ptr, 0);
                 flag = true;
             }
             else
@@ -986,7 +991,7 @@ internal unsafe partial class Module1
 
     internal static void gdw(CustomObjText* text)
     {
-        enp(text, 0);
+        ConstructCustomObjText(text, 0);
     }
 
     internal static void* gdx(CustomObjText* text, uint flags)
@@ -1056,7 +1061,7 @@ internal unsafe partial class Module1
         {
             if (ptr != null)
             {
-                ptr2 = eyc(ptr);
+                ptr2 = ConstructMapsCadInfo(ptr);
                 flag = true;
             }
             else

@@ -1,0 +1,322 @@
+using System;
+using System.Runtime.InteropServices;
+
+internal unsafe partial class Module1
+{
+    static readonly MapDatabase* masterDatabase = (MapDatabase*)NativeMemory.AllocZeroed((nuint)sizeof(MapDatabase));
+    static MapDatabase* currentDatabase = masterDatabase;
+    internal static int fromStretchReactor;
+    static AcRxClass* mapsWrapperClass;
+    static AcRxClass* mapsContainerClass;
+    static AcRxClass* mapsDbArchiveClass;
+    static AcRxClass* mapDesignObjClass;
+    static AcRxClass* calvezaMapWrapperClass;
+
+    // The host calls this on every message; on the init message the module registers its classes.
+    internal static AcRx.AppRetCode acrxEntryPoint(AcRx.AppMsgCode msg, void* appId)
+    {
+        if (msg == AcRx.AppMsgCode.kInitAppMsg)
+        {
+            RegisterDesignObjClasses();
+        }
+        return AcRx.AppRetCode.kRetOK;
+    }
+
+    internal static MapDatabase* MasterDatabase() => masterDatabase;
+
+    internal static MapDatabase* Database() => currentDatabase;
+
+    internal static void UseCustomDatabase(MapDatabase* db) => currentDatabase = db;
+
+    internal static void UseMainDatabase() => currentDatabase = masterDatabase;
+
+    internal static int IsCustomDatabaseActive(MapDatabase* db) => db->customActive;
+
+    internal static void SetCustomDatabaseActive(MapDatabase* db, int active) => db->customActive = active;
+
+    internal static MapsWrapper* ftq(MapsWrapper* wrapper, long data)
+    {
+        NativeMemory.Clear(wrapper, (nuint)sizeof(MapsWrapper));
+        ConstructEntity(&wrapper->entity, mapsWrapperClass);
+        wrapper->data = data;
+        return wrapper;
+    }
+
+    internal static MapsContainer* eyh(MapsContainer* container, long item)
+    {
+        NativeMemory.Clear(container, (nuint)sizeof(MapsContainer));
+        ftq(&container->wrapper, 0L);
+        container->wrapper.entity.obj.rx.isA = mapsContainerClass;
+        container->item = (ItemStruct*)item;
+        return container;
+    }
+
+    internal static void eyi(MapsContainer* container) => fuh((AcDbEntity*)container);
+
+    internal static MapsDbArchive* eoj(MapsDbArchive* archive, long data)
+    {
+        NativeMemory.Clear(archive, (nuint)sizeof(MapsDbArchive));
+        ConstructObject(&archive->obj, mapsDbArchiveClass);
+        archive->data = data;
+        return archive;
+    }
+
+    internal static MapDesignObj* frb(MapDesignObj* mapObj)
+    {
+        NativeMemory.Clear(mapObj, (nuint)sizeof(MapDesignObj));
+        ftq(&mapObj->wrapper, 0L);
+        mapObj->wrapper.entity.obj.rx.isA = mapDesignObjClass;
+        return mapObj;
+    }
+
+    internal static DesignObj* fre(MapDesignObj* mapObj) => &mapObj->design;
+
+    internal static CALVEZAMapWrapper* fui(CALVEZAMapWrapper* wrapper)
+    {
+        NativeMemory.Clear(wrapper, (nuint)sizeof(CALVEZAMapWrapper));
+        ftq(&wrapper->wrapper, 0L);
+        wrapper->wrapper.entity.obj.rx.isA = calvezaMapWrapperClass;
+        return wrapper;
+    }
+
+    internal static Acad.ErrorStatus ftt(MapsWrapper* wrapper, AcDbDwgFiler* filer)
+    {
+        AssertWriteEnabled((AcDbObject*)wrapper, 1, 1);
+        return EntityDwgInFields((AcDbEntity*)wrapper, filer);
+    }
+
+    internal static Acad.ErrorStatus ftu(MapsWrapper* wrapper, AcDbDwgFiler* filer)
+    {
+        AssertReadEnabled((AcDbObject*)wrapper);
+        return EntityDwgOutFields((AcDbEntity*)wrapper, filer);
+    }
+
+    // Adds the node at the end, after the previous node when its position is relative, and a line to it.
+    internal static int hjd(DesignObj* design, LineNode* newNode, int nodePosIsAbs)
+    {
+        int count = design->nodes.count;
+        LineNode node = *newNode;
+        if (nodePosIsAbs == 0 && count > 0)
+        {
+            Point3D* previous = &((LineNode*)ListAt(&design->nodes, count - 1, sizeof(LineNode)))->position;
+            node.position.x += previous->x;
+            node.position.y += previous->y;
+            node.position.z += previous->z;
+        }
+        *(LineNode*)ListAdd(&design->nodes, sizeof(LineNode)) = node;
+        if (count > 0)
+        {
+            MultiDynArrayLine* line = (MultiDynArrayLine*)ListAdd(&design->lines, sizeof(MultiDynArrayLine));
+            line->startNode = count - 1;
+            line->endNode = count;
+        }
+        return design->nodes.count;
+    }
+
+    internal static void hje(DesignObj* design, Point3DHolder* points, int reserved1, int reserved2)
+    {
+        for (int i = 0; i < points->list.count; i++)
+        {
+            LineNode node = new LineNode { position = *GetPoint3DAt(points, i) };
+            hjd(design, &node, 1);
+        }
+    }
+
+    // Whether the point lies inside the face when both are seen along viewDir.
+    static bool InsideFace(Face3D* face, Point3D* viewDir, Point3D* point)
+    {
+        double length = Math.Sqrt(viewDir->x * viewDir->x + viewDir->y * viewDir->y + viewDir->z * viewDir->z);
+        double nx = viewDir->x / length, ny = viewDir->y / length, nz = viewDir->z / length;
+        double ax = Math.Abs(nx) < 0.9 ? 1 : 0, ay = 1 - ax;
+        double ux = ny * 0 - nz * ay, uy = nz * ax - nx * 0, uz = nx * ay - ny * ax;
+        double vx = ny * uz - nz * uy, vy = nz * ux - nx * uz, vz = nx * uy - ny * ux;
+        Point3D* corners = &face->p0;
+        double px = point->x * ux + point->y * uy + point->z * uz, py = point->x * vx + point->y * vy + point->z * vz;
+        bool inside = false;
+        for (int i = 0, j = 3; i < 4; j = i++)
+        {
+            double xi = corners[i].x * ux + corners[i].y * uy + corners[i].z * uz, yi = corners[i].x * vx + corners[i].y * vy + corners[i].z * vz;
+            double xj = corners[j].x * ux + corners[j].y * uy + corners[j].z * uz, yj = corners[j].x * vx + corners[j].y * vy + corners[j].z * vz;
+            if ((yi > py) != (yj > py) && px < (xj - xi) * (py - yi) / (yj - yi) + xi)
+            {
+                inside = !inside;
+            }
+        }
+        return inside;
+    }
+
+    static bool NodeInsideFace(DesignObj* design, int node, Face3D* face, Point3D* viewDir)
+    {
+        return InsideFace(face, viewDir, &((LineNode*)ListAt(&design->nodes, node, sizeof(LineNode)))->position);
+    }
+
+    internal static int hiv(DesignObj* design, Face3D* face, Point3D* viewDir, IntPointerHolder* nodeIndexes)
+    {
+        int found = 0;
+        for (int i = 0; i < design->nodes.count; i++)
+        {
+            if (NodeInsideFace(design, i, face, viewDir))
+            {
+                *(int*)ListAdd(nodeIndexes, sizeof(int)) = i;
+                found++;
+            }
+        }
+        return found;
+    }
+
+    internal static int hiw(DesignObj* design, Face3D* face, Point3D* viewDir, IntPointerHolder* lineIndexes)
+    {
+        int found = 0;
+        for (int i = 0; i < design->lines.list.count; i++)
+        {
+            MultiDynArrayLine* line = GetLineAt(&design->lines, i);
+            if (NodeInsideFace(design, line->startNode, face, viewDir) && NodeInsideFace(design, line->endNode, face, viewDir))
+            {
+                *(int*)ListAdd(lineIndexes, sizeof(int)) = i;
+                found++;
+            }
+        }
+        return found;
+    }
+
+    internal static ItemStruct* GetItemStruct(MapsContainer* container, int resolve) => container->item;
+
+    internal static int ItemIsCoupler(ItemStruct* item) => item->isCoupler;
+
+    internal static int ItemIsKindA(ItemStruct* item) => item->isKindA;
+
+    internal static int ItemIsKindB(ItemStruct* item) => item->isKindB;
+
+    internal static int ItemIsStraight(ItemStruct* item) => item->isStraight;
+
+    internal static int hhl(ItemStruct* item, int checkcLine) => item->isFlex;
+
+    internal static double GetItemMeasureACore(ItemStruct* item) => item->measureA;
+
+    internal static double GetItemMeasureBCore(ItemStruct* item) => item->measureB;
+
+    internal static void GetItemEndIndices(ItemStruct* item, int* startIndex, int* endIndex)
+    {
+        *startIndex = item->startIndex;
+        *endIndex = item->endIndex;
+    }
+
+    internal static ConnDef* GetItemConnectorDef(ItemStruct* item, int atEnd, int metalOnly)
+    {
+        ConnDef* def = atEnd == 0 ? item->startConnector : item->endConnector;
+        return metalOnly != 0 && def != null && def->metal == 0 ? null : def;
+    }
+
+    internal static void GetItemNominalSize(ItemStruct* item, int endindex, double* nomwidth, double* nomDepth)
+    {
+        *nomwidth = item->nomWidth[endindex];
+        *nomDepth = item->nomDepth[endindex];
+    }
+
+    internal static int GetRealCLineOffsets(MapsContainer* container, double* offwidth, double* offdepth)
+    {
+        ItemStruct* item = GetItemStruct(container, 1);
+        if (item == null)
+        {
+            return 0;
+        }
+        *offwidth = item->cLineOffsetWidth;
+        *offdepth = item->cLineOffsetDepth;
+        return 1;
+    }
+
+    // Adds the item's nodes to the expansion.
+    internal static void ExpandNodesCore(ExpansionHolder* a, MapsContainer* container, int node, long flags)
+    {
+        ItemStruct* item = GetItemStruct(container, 1);
+        if (item != null)
+        {
+            for (int i = 0; i < item->nodes.list.count; i++)
+            {
+                *(Point3D*)ListAdd(a, sizeof(Point3D)) = *GetPoint3DListItem(&item->nodes, i);
+            }
+        }
+    }
+
+    internal static DuctEndInfo* erc(DuctEndInfo* info, long item, uint flags, int atEnd)
+    {
+        NativeMemory.Clear(info, (nuint)sizeof(DuctEndInfo));
+        info->item = item;
+        info->flags = flags;
+        info->atEnd = atEnd;
+        return info;
+    }
+
+    // These own nothing, so there is nothing to release.
+    internal static void DestroyConnBase(ConnBase* a)
+    {
+    }
+
+    internal static void DestroyDuctEndInfo(DuctEndInfo* a)
+    {
+    }
+
+    internal static void DestroyFace3D(Face3D* a)
+    {
+    }
+
+    internal static void DestroyRect3D(Rect3D* a)
+    {
+    }
+
+    internal static void DestroyLineInfo(LineInfo* a)
+    {
+    }
+
+    internal static void DestroyCentreLine(CentreLine* a)
+    {
+    }
+
+    internal static void DestroyCadSplitters(CadSplitters* a)
+    {
+    }
+
+    internal static void DestroyPoint3D(Point3D* a)
+    {
+    }
+
+    internal static void PrepareVictaulicLug(VictaulicLug* lug, DuctEndInfo* info)
+    {
+        lug->centre = info->position;
+        lug->halfWidth = info->width / 2;
+        lug->halfDepth = info->depth / 2;
+    }
+
+    // Side 0 is the lug's edge on the left of its centre, side 1 the one on the right.
+    internal static void DrawVictaulicLugSide(VictaulicLug* lug, AcGiCommonDraw* draw, int side)
+    {
+        double x = lug->centre.x + (side == 0 ? -lug->halfWidth : lug->halfWidth);
+        AcGePoint3d* points = stackalloc AcGePoint3d[2];
+        points[0] = new AcGePoint3d { x = x, y = lug->centre.y - lug->halfDepth, z = lug->centre.z };
+        points[1] = new AcGePoint3d { x = x, y = lug->centre.y + lug->halfDepth, z = lug->centre.z };
+        DrawPolyline(draw, 2, points);
+    }
+
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static bool fzf(TextOrienter* orienter, AcGiTextStyle* style, AcDbObjectId styleId, double height)
+    {
+        AcDbTextStyleTableRecord* record;
+        if (OpenTextStyleTableRecord(&record, styleId, AcDb.OpenMode.kForRead, false) != Acad.ErrorStatus.eOk)
+        {
+            return false;
+        }
+        AcGiTextStyleData* data = WritableTextStyle(style);
+        data->textSize = height;
+        data->xScale = record->xScale;
+        Buffer.MemoryCopy(record->fileName, data->fileName, 128, 128);
+        gcg(&orienter->style, style);
+        orienter->height = height;
+        return true;
+    }
+
+    internal static void fzc(TextOrienter* orienter) => orienter->widthFactor = orienter->style.parameter.shared.data->xScale;
+
+    internal static void fzd(TextOrienter* orienter) => orienter->charWidth = orienter->height * orienter->widthFactor;
+
+    internal static void gbi(LinearGroupInfo* target, LinearGroupInfo* other) => *target = *other;
+}

@@ -1,0 +1,16 @@
+using Xunit;
+
+public unsafe class StartTests
+{
+    [Fact]
+    public void InitMessageRegistersTheFiveClasses()
+    {
+        Assert.Equal(AcRx.AppRetCode.kRetOK, Module1.acrxEntryPoint(AcRx.AppMsgCode.kInitAppMsg, null));
+        foreach (string name in new[] { "MapsWrapper", "MapsContainer", "MapsDbArchive", "MapDesignObj", "CALVEZAMapWrapper" })
+        {
+            AcRxObject* obj = Module1.acrxCreateObject(name);
+            Assert.True(obj != null);
+            Assert.True(obj->isA == Module1.acrxFindClass(name));
+        }
+    }
+}
