@@ -122,21 +122,19 @@ internal unsafe partial class Module1
         }
     }
 
-    // Whether the point lies inside the face when both are seen along viewDir.
+    // Whether the point lies inside the face when both are seen along viewDir: both are projected on
+    // u = n x a, a the axis least along n, and v = n x u.
     static bool InsideFace(Face3D* face, Point3D* viewDir, Point3D* point)
     {
-        double length = Math.Sqrt(viewDir->x * viewDir->x + viewDir->y * viewDir->y + viewDir->z * viewDir->z);
-        double nx = viewDir->x / length, ny = viewDir->y / length, nz = viewDir->z / length;
-        double ax = Math.Abs(nx) < 0.9 ? 1 : 0, ay = 1 - ax;
-        double ux = ny * 0 - nz * ay, uy = nz * ax - nx * 0, uz = nx * ay - ny * ax;
-        double vx = ny * uz - nz * uy, vy = nz * ux - nx * uz, vz = nx * uy - ny * ux;
+        Point3D n = *viewDir;
+        Point3D u = Math.Abs(n.x) <= Math.Abs(n.y) ? new Point3D { y = n.z, z = -n.y } : new Point3D { x = -n.z, z = n.x };
+        Point3D v = new Point3D { x = n.y * u.z - n.z * u.y, y = n.z * u.x - n.x * u.z, z = n.x * u.y - n.y * u.x };
         Point3D* corners = &face->p0;
-        double px = point->x * ux + point->y * uy + point->z * uz, py = point->x * vx + point->y * vy + point->z * vz;
+        double px = Dot(point, &u), py = Dot(point, &v);
         bool inside = false;
         for (int i = 0, j = 3; i < 4; j = i++)
         {
-            double xi = corners[i].x * ux + corners[i].y * uy + corners[i].z * uz, yi = corners[i].x * vx + corners[i].y * vy + corners[i].z * vz;
-            double xj = corners[j].x * ux + corners[j].y * uy + corners[j].z * uz, yj = corners[j].x * vx + corners[j].y * vy + corners[j].z * vz;
+            double xi = Dot(corners + i, &u), yi = Dot(corners + i, &v), xj = Dot(corners + j, &u), yj = Dot(corners + j, &v);
             if ((yi > py) != (yj > py) && px < (xj - xi) * (py - yi) / (yj - yi) + xi)
             {
                 inside = !inside;
@@ -144,6 +142,8 @@ internal unsafe partial class Module1
         }
         return inside;
     }
+
+    static double Dot(Point3D* a, Point3D* b) => a->x * b->x + a->y * b->y + a->z * b->z;
 
     static bool NodeInsideFace(DesignObj* design, int node, Face3D* face, Point3D* viewDir)
     {

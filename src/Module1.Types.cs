@@ -105,8 +105,8 @@ internal unsafe struct Annotation
 [StructLayout(LayoutKind.Sequential, Size = 1056)] internal struct DuctSizes { internal Annotation annotation; }
 [StructLayout(LayoutKind.Sequential, Size = 1136)] internal struct Elevations { internal Annotation annotation; }
 [StructLayout(LayoutKind.Sequential, Size = 1344)] internal struct ItemNum { internal Annotation annotation; }
-[StructLayout(LayoutKind.Sequential, Size = 232)] internal struct MapsCadInfo { internal long first; }
-[StructLayout(LayoutKind.Sequential, Size = 56)] internal struct MapsXtraInfo { internal long first; }
+[StructLayout(LayoutKind.Sequential, Size = 232)] internal struct MapsCadInfo { }
+[StructLayout(LayoutKind.Sequential, Size = 56)] internal struct MapsXtraInfo { }
 [StructLayout(LayoutKind.Sequential, Size = 32)] internal struct AnnotAlignType { internal int alignType; }
 [StructLayout(LayoutKind.Sequential, Size = 64)] internal struct AnnotationViewType { internal int viewType; }
 [StructLayout(LayoutKind.Sequential, Size = 112)] internal struct AnnotMod { internal int mod; }

@@ -6,9 +6,9 @@ using System.Runtime.InteropServices;
 
 internal unsafe partial class Module1
 {
-    private const int EINVAL = 22;
-    private const int ERANGE = 34;
-    private const int DISP_E_BADVARTYPE = unchecked((int)0x80020008);
+    internal const int EINVAL = 22;
+    internal const int ERANGE = 34;
+    internal const int DISP_E_BADVARTYPE = unchecked((int)0x80020008);
 
     internal static void* @new(ulong size) => NativeMemory.Alloc((nuint)size);
 
@@ -27,14 +27,20 @@ internal unsafe partial class Module1
 
     internal static int memmove_s(void* dest, ulong destBytes, void* src, ulong count) => CopyChecked(dest, destBytes, src, count);
 
-    private static int CopyChecked(void* dest, ulong destBytes, void* src, ulong count)
+    internal static int CopyChecked(void* dest, ulong destBytes, void* src, ulong count)
     {
         if (count == 0)
+        {
             return 0;
+        }
         if (dest == null || src == null)
+        {
             return EINVAL;
+        }
         if (count > destBytes)
+        {
             return ERANGE;
+        }
         Buffer.MemoryCopy(src, dest, destBytes, count);
         return 0;
     }
@@ -84,7 +90,7 @@ internal unsafe partial class Module1
 
     internal static void _app_exit_callback() => RunCallbacks(appExitCallbacks);
 
-    private static void RunCallbacks(List<Action> callbacks)
+    internal static void RunCallbacks(List<Action> callbacks)
     {
         for (int i = callbacks.Count - 1; i >= 0; i--)
         {
@@ -110,7 +116,9 @@ internal unsafe partial class Module1
             dwj = true;
         }
         if (gil())
+        {
             dwg = true;
+        }
         dwi = true;
     }
 
@@ -118,7 +126,9 @@ internal unsafe partial class Module1
     internal static void gjo(NativeLoadState* state, string message)
     {
         if (state->failureMessage != null)
+        {
             Marshal.FreeHGlobal((IntPtr)state->failureMessage);
+        }
         state->failureMessage = message == null ? null : (char*)Marshal.StringToHGlobalUni(message);
     }
 

@@ -1,5 +1,8 @@
 using Xunit;
 
+// The module and the host stand-in keep process-wide state (working database, map database, load flags).
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 public unsafe class StartTests
 {
     [Fact]
