@@ -280,8 +280,6 @@ internal unsafe partial class Module1
         return db;
     }
 
-    internal static AcDbDatabase* WorkingDatabase() => workingDatabase;
-
     internal static void SetWorkingDatabase(AcDbDatabase* db) => workingDatabase = db;
 
     // The id of the table's record of that name, or the null id.
