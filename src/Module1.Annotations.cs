@@ -92,19 +92,40 @@ internal unsafe partial class Module1
         DestroyDirectionHolder(&a->directions);
     }
 
-    internal static void eax(AliasTexts* a) => ebv((Annotation*)a);
+    internal static void eax(AliasTexts* a)
+    {
+        ebv((Annotation*)a);
+    }
 
-    internal static void enq(CustomObjText* a) => ebv((Annotation*)a);
+    internal static void enq(CustomObjText* a)
+    {
+        ebv((Annotation*)a);
+    }
 
-    internal static void epy(Dimension* a) => ebv((Annotation*)a);
+    internal static void epy(Dimension* a)
+    {
+        ebv((Annotation*)a);
+    }
 
-    internal static void eso(DuctSets* a) => ebv((Annotation*)a);
+    internal static void eso(DuctSets* a)
+    {
+        ebv((Annotation*)a);
+    }
 
-    internal static void esw(DuctSizes* a) => ebv((Annotation*)a);
+    internal static void esw(DuctSizes* a)
+    {
+        ebv((Annotation*)a);
+    }
 
-    internal static void etw(Elevations* a) => ebv((Annotation*)a);
+    internal static void etw(Elevations* a)
+    {
+        ebv((Annotation*)a);
+    }
 
-    internal static void fqo(ItemNum* a) => ebv((Annotation*)a);
+    internal static void fqo(ItemNum* a)
+    {
+        ebv((Annotation*)a);
+    }
 
     internal static void eho(AnnotMod* a)
     {

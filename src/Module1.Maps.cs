@@ -3,14 +3,14 @@ using System.Runtime.InteropServices;
 
 internal unsafe partial class Module1
 {
-    static readonly MapDatabase* masterDatabase = (MapDatabase*)NativeMemory.AllocZeroed((nuint)sizeof(MapDatabase));
-    static MapDatabase* currentDatabase = masterDatabase;
+    internal static readonly MapDatabase* masterDatabase = (MapDatabase*)NativeMemory.AllocZeroed((nuint)sizeof(MapDatabase));
+    internal static MapDatabase* currentDatabase = masterDatabase;
     internal static int fromStretchReactor;
-    static AcRxClass* mapsWrapperClass;
-    static AcRxClass* mapsContainerClass;
-    static AcRxClass* mapsDbArchiveClass;
-    static AcRxClass* mapDesignObjClass;
-    static AcRxClass* calvezaMapWrapperClass;
+    internal static AcRxClass* mapsWrapperClass;
+    internal static AcRxClass* mapsContainerClass;
+    internal static AcRxClass* mapsDbArchiveClass;
+    internal static AcRxClass* mapDesignObjClass;
+    internal static AcRxClass* calvezaMapWrapperClass;
 
     // The host calls this on every message; on the init message the module registers its classes.
     internal static AcRx.AppRetCode acrxEntryPoint(AcRx.AppMsgCode msg, void* appId)
@@ -22,17 +22,35 @@ internal unsafe partial class Module1
         return AcRx.AppRetCode.kRetOK;
     }
 
-    internal static MapDatabase* MasterDatabase() => masterDatabase;
+    internal static MapDatabase* MasterDatabase()
+    {
+        return masterDatabase;
+    }
 
-    internal static MapDatabase* Database() => currentDatabase;
+    internal static MapDatabase* Database()
+    {
+        return currentDatabase;
+    }
 
-    internal static void UseCustomDatabase(MapDatabase* db) => currentDatabase = db;
+    internal static void UseCustomDatabase(MapDatabase* db)
+    {
+        currentDatabase = db;
+    }
 
-    internal static void UseMainDatabase() => currentDatabase = masterDatabase;
+    internal static void UseMainDatabase()
+    {
+        currentDatabase = masterDatabase;
+    }
 
-    internal static int IsCustomDatabaseActive(MapDatabase* db) => db->customActive;
+    internal static int IsCustomDatabaseActive(MapDatabase* db)
+    {
+        return db->customActive;
+    }
 
-    internal static void SetCustomDatabaseActive(MapDatabase* db, int active) => db->customActive = active;
+    internal static void SetCustomDatabaseActive(MapDatabase* db, int active)
+    {
+        db->customActive = active;
+    }
 
     internal static MapsWrapper* ftq(MapsWrapper* wrapper, long data)
     {
@@ -51,7 +69,10 @@ internal unsafe partial class Module1
         return container;
     }
 
-    internal static void eyi(MapsContainer* container) => fuh((AcDbEntity*)container);
+    internal static void eyi(MapsContainer* container)
+    {
+        fuh((AcDbEntity*)container);
+    }
 
     internal static MapsDbArchive* eoj(MapsDbArchive* archive, long data)
     {
@@ -69,7 +90,10 @@ internal unsafe partial class Module1
         return mapObj;
     }
 
-    internal static DesignObj* fre(MapDesignObj* mapObj) => &mapObj->design;
+    internal static DesignObj* fre(MapDesignObj* mapObj)
+    {
+        return &mapObj->design;
+    }
 
     internal static CALVEZAMapWrapper* fui(CALVEZAMapWrapper* wrapper)
     {
@@ -124,7 +148,7 @@ internal unsafe partial class Module1
 
     // Whether the point lies inside the face when both are seen along viewDir: both are projected on
     // u = n x a, a the axis least along n, and v = n x u.
-    static bool InsideFace(Face3D* face, Point3D* viewDir, Point3D* point)
+    internal static bool InsideFace(Face3D* face, Point3D* viewDir, Point3D* point)
     {
         Point3D n = *viewDir;
         Point3D u = Math.Abs(n.x) <= Math.Abs(n.y) ? new Point3D { y = n.z, z = -n.y } : new Point3D { x = -n.z, z = n.x };
@@ -143,9 +167,12 @@ internal unsafe partial class Module1
         return inside;
     }
 
-    static double Dot(Point3D* a, Point3D* b) => a->x * b->x + a->y * b->y + a->z * b->z;
+    internal static double Dot(Point3D* a, Point3D* b)
+    {
+        return a->x * b->x + a->y * b->y + a->z * b->z;
+    }
 
-    static bool NodeInsideFace(DesignObj* design, int node, Face3D* face, Point3D* viewDir)
+    internal static bool NodeInsideFace(DesignObj* design, int node, Face3D* face, Point3D* viewDir)
     {
         return InsideFace(face, viewDir, &((LineNode*)ListAt(&design->nodes, node, sizeof(LineNode)))->position);
     }
@@ -179,21 +206,45 @@ internal unsafe partial class Module1
         return found;
     }
 
-    internal static ItemStruct* GetItemStruct(MapsContainer* container, int resolve) => container->item;
+    internal static ItemStruct* GetItemStruct(MapsContainer* container, int resolve)
+    {
+        return container->item;
+    }
 
-    internal static int ItemIsCoupler(ItemStruct* item) => item->isCoupler;
+    internal static int ItemIsCoupler(ItemStruct* item)
+    {
+        return item->isCoupler;
+    }
 
-    internal static int ItemIsKindA(ItemStruct* item) => item->isKindA;
+    internal static int ItemIsKindA(ItemStruct* item)
+    {
+        return item->isKindA;
+    }
 
-    internal static int ItemIsKindB(ItemStruct* item) => item->isKindB;
+    internal static int ItemIsKindB(ItemStruct* item)
+    {
+        return item->isKindB;
+    }
 
-    internal static int ItemIsStraight(ItemStruct* item) => item->isStraight;
+    internal static int ItemIsStraight(ItemStruct* item)
+    {
+        return item->isStraight;
+    }
 
-    internal static int hhl(ItemStruct* item, int checkcLine) => item->isFlex;
+    internal static int hhl(ItemStruct* item, int checkcLine)
+    {
+        return item->isFlex;
+    }
 
-    internal static double GetItemMeasureACore(ItemStruct* item) => item->measureA;
+    internal static double GetItemMeasureACore(ItemStruct* item)
+    {
+        return item->measureA;
+    }
 
-    internal static double GetItemMeasureBCore(ItemStruct* item) => item->measureB;
+    internal static double GetItemMeasureBCore(ItemStruct* item)
+    {
+        return item->measureB;
+    }
 
     internal static void GetItemEndIndices(ItemStruct* item, int* startIndex, int* endIndex)
     {
@@ -314,9 +365,18 @@ internal unsafe partial class Module1
         return true;
     }
 
-    internal static void fzc(TextOrienter* orienter) => orienter->widthFactor = orienter->style.parameter.shared.data->xScale;
+    internal static void fzc(TextOrienter* orienter)
+    {
+        orienter->widthFactor = orienter->style.parameter.shared.data->xScale;
+    }
 
-    internal static void fzd(TextOrienter* orienter) => orienter->charWidth = orienter->height * orienter->widthFactor;
+    internal static void fzd(TextOrienter* orienter)
+    {
+        orienter->charWidth = orienter->height * orienter->widthFactor;
+    }
 
-    internal static void gbi(LinearGroupInfo* target, LinearGroupInfo* other) => *target = *other;
+    internal static void gbi(LinearGroupInfo* target, LinearGroupInfo* other)
+    {
+        *target = *other;
+    }
 }

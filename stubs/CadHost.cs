@@ -78,32 +78,67 @@ internal unsafe struct GripBuffer { internal AcDbGripData** buffer; internal int
 
 internal unsafe partial class Module1
 {
-    static readonly System.Collections.Generic.Dictionary<string, IntPtr> classDictionary = new System.Collections.Generic.Dictionary<string, IntPtr>();
-    static readonly AcRxClass* objectClass = newAcRxClass("AcDbObject", null, null);
-    static readonly AcRxClass* entityClass = newAcRxClass("AcDbEntity", "AcDbObject", null);
-    static readonly AcRxClass* symbolTableClass = newAcRxClass("AcDbSymbolTable", "AcDbObject", null);
-    static readonly AcRxClass* linetypeTableClass = newAcRxClass("AcDbLinetypeTable", "AcDbSymbolTable", null);
-    static readonly AcRxClass* viewportTableClass = newAcRxClass("AcDbViewportTable", "AcDbSymbolTable", null);
-    static readonly AcRxClass* recordClass = newAcRxClass("AcDbSymbolTableRecord", "AcDbObject", null);
-    static readonly AcRxClass* blockRecordClass = newAcRxClass("AcDbBlockTableRecord", "AcDbSymbolTableRecord", null);
-    static readonly AcRxClass* layerRecordClass = newAcRxClass("AcDbLayerTableRecord", "AcDbSymbolTableRecord", null);
-    static readonly AcRxClass* linetypeRecordClass = newAcRxClass("AcDbLinetypeTableRecord", "AcDbSymbolTableRecord", null);
-    static readonly AcRxClass* textStyleRecordClass = newAcRxClass("AcDbTextStyleTableRecord", "AcDbSymbolTableRecord", null);
-    static readonly AcRxClass* viewportRecordClass = newAcRxClass("AcDbViewportTableRecord", "AcDbSymbolTableRecord", null);
-    static readonly AcRxClass* viewportClass = newAcRxClass("AcDbViewport", "AcDbEntity", null);
-    static readonly AcRxClass* layoutClass = newAcRxClass("AcDbLayout", "AcDbObject", null);
-    static readonly AcDbSymbolUtilities.Services* symbolUtilities = (AcDbSymbolUtilities.Services*)gnz((ulong)sizeof(AcDbSymbolUtilities.Services));
-    static AcDbDatabase* workingDatabase;
+    internal static readonly System.Collections.Generic.Dictionary<string, IntPtr> classDictionary = new System.Collections.Generic.Dictionary<string, IntPtr>();
+    internal static readonly AcRxClass* objectClass = newAcRxClass("AcDbObject", null, null);
+    internal static readonly AcRxClass* entityClass = newAcRxClass("AcDbEntity", "AcDbObject", null);
+    internal static readonly AcRxClass* symbolTableClass = newAcRxClass("AcDbSymbolTable", "AcDbObject", null);
+    internal static readonly AcRxClass* linetypeTableClass = newAcRxClass("AcDbLinetypeTable", "AcDbSymbolTable", null);
+    internal static readonly AcRxClass* viewportTableClass = newAcRxClass("AcDbViewportTable", "AcDbSymbolTable", null);
+    internal static readonly AcRxClass* recordClass = newAcRxClass("AcDbSymbolTableRecord", "AcDbObject", null);
+    internal static readonly AcRxClass* blockRecordClass = newAcRxClass("AcDbBlockTableRecord", "AcDbSymbolTableRecord", null);
+    internal static readonly AcRxClass* layerRecordClass = newAcRxClass("AcDbLayerTableRecord", "AcDbSymbolTableRecord", null);
+    internal static readonly AcRxClass* linetypeRecordClass = newAcRxClass("AcDbLinetypeTableRecord", "AcDbSymbolTableRecord", null);
+    internal static readonly AcRxClass* textStyleRecordClass = newAcRxClass("AcDbTextStyleTableRecord", "AcDbSymbolTableRecord", null);
+    internal static readonly AcRxClass* viewportRecordClass = newAcRxClass("AcDbViewportTableRecord", "AcDbSymbolTableRecord", null);
+    internal static readonly AcRxClass* viewportClass = newAcRxClass("AcDbViewport", "AcDbEntity", null);
+    internal static readonly AcRxClass* layoutClass = newAcRxClass("AcDbLayout", "AcDbObject", null);
+    internal static readonly AcDbSymbolUtilities.Services* symbolUtilities = (AcDbSymbolUtilities.Services*)gnz((ulong)sizeof(AcDbSymbolUtilities.Services));
+    internal static AcDbDatabase* workingDatabase;
 
-    internal static AcRxClass* BlockTableRecordClass() => blockRecordClass;
-    internal static AcRxClass* ViewportClass() => viewportClass;
-    internal static AcRxClass* ViewportTableRecordClass() => viewportRecordClass;
-    internal static AcRxClass* TextStyleTableRecordClass() => textStyleRecordClass;
-    internal static AcRxClass* SymbolTableRecordClass() => recordClass;
-    internal static AcRxClass* LayerTableRecordClass() => layerRecordClass;
-    internal static AcRxClass* LayoutClass() => layoutClass;
-    internal static AcRxClass* hpo() => viewportTableClass;
-    internal static AcDbSymbolUtilities.Services* SymbolUtilitiesServices() => symbolUtilities;
+    internal static AcRxClass* BlockTableRecordClass()
+    {
+        return blockRecordClass;
+    }
+
+    internal static AcRxClass* ViewportClass()
+    {
+        return viewportClass;
+    }
+
+    internal static AcRxClass* ViewportTableRecordClass()
+    {
+        return viewportRecordClass;
+    }
+
+    internal static AcRxClass* TextStyleTableRecordClass()
+    {
+        return textStyleRecordClass;
+    }
+
+    internal static AcRxClass* SymbolTableRecordClass()
+    {
+        return recordClass;
+    }
+
+    internal static AcRxClass* LayerTableRecordClass()
+    {
+        return layerRecordClass;
+    }
+
+    internal static AcRxClass* LayoutClass()
+    {
+        return layoutClass;
+    }
+
+    internal static AcRxClass* hpo()
+    {
+        return viewportTableClass;
+    }
+
+    internal static AcDbSymbolUtilities.Services* SymbolUtilitiesServices()
+    {
+        return symbolUtilities;
+    }
 
     // Registers a runtime class under its name; registering a name again gives the class it already has.
     internal static AcRxClass* newAcRxClass(string name, string parentName, delegate*<AcRxObject*> create)
@@ -142,9 +177,15 @@ internal unsafe partial class Module1
         return false;
     }
 
-    internal static void* gnz(ulong size) => NativeMemory.AllocZeroed((nuint)size);
+    internal static void* gnz(ulong size)
+    {
+        return NativeMemory.AllocZeroed((nuint)size);
+    }
 
-    internal static void egm(void* p) => NativeMemory.Free(p);
+    internal static void egm(void* p)
+    {
+        NativeMemory.Free(p);
+    }
 
     internal static AcDbObject* ConstructObject(AcDbObject* obj, AcRxClass* cls)
     {
@@ -171,7 +212,10 @@ internal unsafe partial class Module1
         obj->openedFor = 0;
     }
 
-    internal static void CloseObject(AcDbObject* obj) => obj->openedFor = 0;
+    internal static void CloseObject(AcDbObject* obj)
+    {
+        obj->openedFor = 0;
+    }
 
     internal static void AssertReadEnabled(AcDbObject* obj)
     {
@@ -194,7 +238,10 @@ internal unsafe partial class Module1
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static bool c5ObjIdIsEqualTo(AcDbStub* a, AcDbStub* b) => a == b;
+    internal static bool c5ObjIdIsEqualTo(AcDbStub* a, AcDbStub* b)
+    {
+        return a == b;
+    }
 
     internal static Acad.ErrorStatus acdbOpenObject(AcDbObject** pObj, AcDbObjectId id, AcDb.OpenMode mode, [MarshalAs(UnmanagedType.U1)] bool openErased, AcRxClass* cls)
     {
@@ -227,7 +274,7 @@ internal unsafe partial class Module1
         return new AcDbObjectId { stub = stub };
     }
 
-    static AcDbObjectId AddNewObject(AcDbDatabase* db, AcRxClass* cls, int size)
+    internal static AcDbObjectId AddNewObject(AcDbDatabase* db, AcRxClass* cls, int size)
     {
         AcDbObject* obj = (AcDbObject*)gnz((ulong)size);
         ConstructObject(obj, cls);
@@ -235,7 +282,7 @@ internal unsafe partial class Module1
         return AddToDatabase(db, obj);
     }
 
-    static AcDbObjectId AddRecord(AcDbDatabase* db, AcDbObjectId table, AcRxClass* cls, int size, string name)
+    internal static AcDbObjectId AddRecord(AcDbDatabase* db, AcDbObjectId table, AcRxClass* cls, int size, string name)
     {
         AcDbObjectId id = AddNewObject(db, cls, size);
         SetName(((AcDbSymbolTableRecord*)id.stub->obj)->name, name);
@@ -243,7 +290,7 @@ internal unsafe partial class Module1
         return id;
     }
 
-    static void SetName(char* dest, string name)
+    internal static void SetName(char* dest, string name)
     {
         int n = Math.Min(name.Length, 63);
         for (int i = 0; i < n; i++)
@@ -280,7 +327,10 @@ internal unsafe partial class Module1
         return db;
     }
 
-    internal static void SetWorkingDatabase(AcDbDatabase* db) => workingDatabase = db;
+    internal static void SetWorkingDatabase(AcDbDatabase* db)
+    {
+        workingDatabase = db;
+    }
 
     // The id of the table's record of that name, or the null id.
     internal static AcDbObjectId FindRecord(AcDbObjectId table, string name)
@@ -396,7 +446,10 @@ internal unsafe partial class Module1
         obj->data = null;
     }
 
-    internal static void CopyPoint(AcGePoint3d* target, AcGePoint3d* source) => *target = *source;
+    internal static void CopyPoint(AcGePoint3d* target, AcGePoint3d* source)
+    {
+        *target = *source;
+    }
 
     // The host's arrays grow through the module's own copy and free members.
     internal static void AppendPoint(Point3dArray* a, AcGePoint3d* point)
@@ -476,7 +529,7 @@ internal unsafe partial class Module1
         AppendIndex(&draw->polylineSizes, count);
     }
 
-    static void FilerWrite(AcDbDwgFiler* filer, void* value, int size)
+    internal static void FilerWrite(AcDbDwgFiler* filer, void* value, int size)
     {
         if (filer->length + size > filer->capacity)
         {
@@ -488,7 +541,7 @@ internal unsafe partial class Module1
         filer->length += size;
     }
 
-    static bool FilerRead(AcDbDwgFiler* filer, void* value, int size)
+    internal static bool FilerRead(AcDbDwgFiler* filer, void* value, int size)
     {
         if (filer->position + size > filer->length)
         {
@@ -659,7 +712,10 @@ internal unsafe partial class Module1
         return Acad.ErrorStatus.eOk;
     }
 
-    internal static void hjc(AcDbEntity* ent, int modified) => ent->graphicsModified = modified;
+    internal static void hjc(AcDbEntity* ent, int modified)
+    {
+        ent->graphicsModified = modified;
+    }
 
     internal static uint hmm(AcDbObject* obj, AcGiDrawableTraits* traits)
     {

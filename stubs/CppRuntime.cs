@@ -10,22 +10,43 @@ internal unsafe partial class Module1
     internal const int ERANGE = 34;
     internal const int DISP_E_BADVARTYPE = unchecked((int)0x80020008);
 
-    internal static void* @new(ulong size) => NativeMemory.Alloc((nuint)size);
+    internal static void* @new(ulong size)
+    {
+        return NativeMemory.Alloc((nuint)size);
+    }
 
     // NativeMemory.Free ignores null, as delete does.
-    internal static void delete(void* p) => NativeMemory.Free(p);
+    internal static void delete(void* p)
+    {
+        NativeMemory.Free(p);
+    }
 
     // Array delete.
-    internal static void FreeMemory(void* p) => delete(p);
+    internal static void FreeMemory(void* p)
+    {
+        delete(p);
+    }
 
-    internal static void FreeNative(void* p) => delete(p);
+    internal static void FreeNative(void* p)
+    {
+        delete(p);
+    }
 
-    internal static void* AllocateNativeCore(ulong size) => NativeMemory.Alloc((nuint)size);
+    internal static void* AllocateNativeCore(ulong size)
+    {
+        return NativeMemory.Alloc((nuint)size);
+    }
 
     // Buffer.MemoryCopy copies as if through a temporary, so it serves both.
-    internal static int memcpy_s(void* dest, ulong destBytes, void* src, ulong count) => CopyChecked(dest, destBytes, src, count);
+    internal static int memcpy_s(void* dest, ulong destBytes, void* src, ulong count)
+    {
+        return CopyChecked(dest, destBytes, src, count);
+    }
 
-    internal static int memmove_s(void* dest, ulong destBytes, void* src, ulong count) => CopyChecked(dest, destBytes, src, count);
+    internal static int memmove_s(void* dest, ulong destBytes, void* src, ulong count)
+    {
+        return CopyChecked(dest, destBytes, src, count);
+    }
 
     internal static int CopyChecked(void* dest, ulong destBytes, void* src, ulong count)
     {
@@ -45,7 +66,10 @@ internal unsafe partial class Module1
         return 0;
     }
 
-    internal static void ___CxxCallUnwindDelDtor(delegate*<void*, void> fn, void* p) => fn(p);
+    internal static void ___CxxCallUnwindDelDtor(delegate*<void*, void> fn, void* p)
+    {
+        fn(p);
+    }
 
     internal static void __ExceptionPtrCopy(void* target, void* source)
     {
@@ -70,7 +94,10 @@ internal unsafe partial class Module1
         }
     }
 
-    internal static void _com_issue_error(int hr) => throw new COMException(null, hr);
+    internal static void _com_issue_error(int hr)
+    {
+        throw new COMException(null, hr);
+    }
 
     // Module start-up state.
     internal static uint __native_dllmain_reason = uint.MaxValue;
@@ -84,11 +111,20 @@ internal unsafe partial class Module1
     internal static readonly List<Action> appExitCallbacks = new List<Action>();
 
     // C runtime cleanup without exiting the process.
-    internal static void _cexit() => Console.Out.Flush();
+    internal static void _cexit()
+    {
+        Console.Out.Flush();
+    }
 
-    internal static void _exit_callback() => RunCallbacks(exitCallbacks);
+    internal static void _exit_callback()
+    {
+        RunCallbacks(exitCallbacks);
+    }
 
-    internal static void _app_exit_callback() => RunCallbacks(appExitCallbacks);
+    internal static void _app_exit_callback()
+    {
+        RunCallbacks(appExitCallbacks);
+    }
 
     internal static void RunCallbacks(List<Action> callbacks)
     {
@@ -100,10 +136,16 @@ internal unsafe partial class Module1
     }
 
     // The module has per-process initialisation.
-    internal static bool gil() => true;
+    internal static bool gil()
+    {
+        return true;
+    }
 
     // The module has native initialisation.
-    internal static bool gim() => true;
+    internal static bool gim()
+    {
+        return true;
+    }
 
     // Default-domain initialisation.
     internal static void gip()
@@ -133,7 +175,10 @@ internal unsafe partial class Module1
     }
 
     // Unload handler: runs the module's teardown.
-    internal static void gjh(object sender, EventArgs e) => gjf(null);
+    internal static void gjh(object sender, EventArgs e)
+    {
+        gjf(null);
+    }
 
     // Kept for the process lifetime: gjo stores the stage message in it.
     internal static CrtImplementationDetails.LanguageSupport* languageSupport;
