@@ -268,6 +268,45 @@ public unsafe class ModuleJobsTests
     }
 
     [Fact]
+    public void ValueHelpersTiesNaNAndSwaps()
+    {
+        int l = 3, r = 3, big = 4;
+        Assert.True(Module1.MaxIntPointer(&l, &r) == &l && Module1.MaxIntPointer(&l, &big) == &big);
+        Assert.Equal(new[] { 4, 4, 7, 7 }, new[] { Module1.ftn(4, 9), Module1.ftn(9, 4), Module1.MaxInt(3, 7), Module1.MaxInt(7, 3) });
+        Assert.Equal(new[] { 1, 1, 2, 2.0 }, new[] { Module1.MinDouble(2, 1), Module1.MinDouble(1, double.NaN), Module1.MaxDouble(1, 2), Module1.MaxDouble(2, double.NaN) });
+        Assert.True(double.IsNaN(Module1.MinDouble(double.NaN, 1)) && double.IsNaN(Module1.MaxDouble(double.NaN, 1)));
+        Assert.True(Module1.AbsoluteValue(-2) == 2 && double.IsNegative(Module1.AbsoluteValue(-0.0)));
+        double d1 = 1, d2 = 2;
+        DuctEndInfo e1 = default, e2 = default;
+        DuctEndInfo* pe1 = &e1, pe2 = &e2;
+        SpoolOutput* s1 = (SpoolOutput*)&d1, s2 = (SpoolOutput*)&d2;
+        Module1.SwapDoubles(&d1, &d2); Module1.SwapInts(&l, &big);
+        Module1.SwapDuctEndInfos(&pe1, &pe2); Module1.SwapSpoolOutputs(&s1, &s2);
+        Assert.True(d1 == 2 && d2 == 1 && l == 4 && big == 3 && pe1 == &e2 && pe2 == &e1 && s1 == (SpoolOutput*)&d2 && s2 == (SpoolOutput*)&d1);
+        try
+        {
+            Assert.True(Module1.SetFromStretchReactor(1) == 1 && Module1.GetFromStretchReactor() == 1);
+        }
+        finally { Module1.SetFromStretchReactor(0); }
+    }
+
+    [Fact]
+    public void AssignmentsCopyAndTextStylesShare()
+    {
+        AcCmEntityColor c = new AcCmEntityColor { value = 5 }, c1 = default, c2 = default;
+        AcCmTransparency t = new AcCmTransparency { value = 7 }, t1 = default;
+        LinearGroupInfo g = new LinearGroupInfo { group = 2, count = 3, length = 4.5 }, g1 = default;
+        Assert.True(Module1.ftp(&c1, &c) == &c1 && Module1.gak(&c2, &c) == &c2 && Module1.gal(&t1, &t) == &t1 && Module1.gbh(&g1, &g) == &g1);
+        Assert.Equal((5, 5, 7, g), (c1.value, c2.value, t1.value, g1));
+        AcGiTextStyle source = default, target = default;
+        AcGiTextStyleData* data = Module1.WritableTextStyle(&source);
+        data->xScale = 0.5;
+        Assert.True(Module1.gcg(&target, &source) == &target && target.parameter.shared.data == data && data->references == 2);
+        Module1.gci(&target.parameter);
+        Assert.True(target.parameter.shared.data == null && source.parameter.shared.data == data && data->references == 1 && data->xScale == 0.5);
+    }
+
+    [Fact]
     public void DllMainReasonQueries()
     {
         uint saved = Module1.__native_dllmain_reason;
