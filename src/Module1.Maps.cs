@@ -133,6 +133,7 @@ internal unsafe partial class Module1
             MultiDynArrayLine* line = (MultiDynArrayLine*)ListAdd(&design->lines, sizeof(MultiDynArrayLine));
             line->startNode = count - 1;
             line->endNode = count;
+            line->flags = 0;
         }
         return design->nodes.count;
     }
@@ -360,6 +361,7 @@ internal unsafe partial class Module1
         data->textSize = height;
         data->xScale = record->xScale;
         Buffer.MemoryCopy(record->fileName, data->fileName, 128, 128);
+        CloseObject((AcDbObject*)record);
         gcg(&orienter->style, style);
         orienter->height = height;
         return true;

@@ -4,6 +4,7 @@
 using System;
 using System.IO;
 using System.Runtime.InteropServices;
+using System.Text.RegularExpressions;
 
 namespace Acad
 {
@@ -357,7 +358,8 @@ internal unsafe partial class Module1
         return acdbOpenObject((AcDbObject**)pTable, db->viewportTable, mode, false, viewportTableClass);
     }
 
-    // Reads a .lin file: "*NAME,description" followed by its pattern line "A,dash,dash,...".
+    // Reads a .lin file: "*NAME,description" followed by its pattern line "A,dash,dash,..."; a complex
+    // element in brackets ("[...]") is not a dash.
     internal static Acad.ErrorStatus LoadLineTypeFile(AcDbDatabase* db, char* pLtype, char* fileName)
     {
         string name = new string(pLtype);
@@ -378,7 +380,7 @@ internal unsafe partial class Module1
             {
                 continue;
             }
-            string[] pattern = lines[i + 1].Split(',');
+            string[] pattern = Regex.Replace(lines[i + 1], @"\[[^\]]*\]", "").Split(',', StringSplitOptions.RemoveEmptyEntries);
             AcDbObjectId id = AddRecord(db, db->linetypeTable, linetypeRecordClass, sizeof(AcDbLinetypeTableRecord), name);
             AcDbLinetypeTableRecord* record = (AcDbLinetypeTableRecord*)id.stub->obj;
             for (int k = 1; k < pattern.Length; k++)

@@ -85,7 +85,7 @@ internal unsafe partial class Module1
     {
         switch (src->vt)
         {
-            case 0: case 1: case 2: case 3: case 4: case 5: case 6: case 7: case 11:
+            case 0: case 1: case 2: case 3: case 4: case 5: case 6: case 7: case 10: case 11:
             case 16: case 17: case 18: case 19: case 20: case 21: case 22: case 23:
                 *dest = *src;
                 return 0;

@@ -172,12 +172,15 @@ public unsafe class HostJobsTests
     {
         var db = Module1.CreateDatabase();
         string path = Path.GetTempFileName();
-        File.WriteAllText(path, "*DASHED,Dashed __ __\nA,.5,-.25\n");
-        fixed (char* n = "DASHED", f = path, h = "HIDDEN", m = path + ".none")
+        File.WriteAllText(path, "*DASHED,Dashed __ __\nA,.5,-.25\n*GAS,Gas ---GAS---\nA,.5,-.2,[\"GAS\",STANDARD,S=.1,X=-0.1],-.25\n");
+        fixed (char* n = "DASHED", f = path, h = "HIDDEN", m = path + ".none", g = "GAS")
         {
             Ok(Module1.MaploadLineTypeFile(db, n, f));
             var r = (AcDbLinetypeTableRecord*)Module1.FindRecord(db->linetypeTable, "DASHED").stub->obj;
             Assert.True(r->numDashes == 2 && r->patternLength == 0.75);
+            Ok(Module1.MaploadLineTypeFile(db, g, f));
+            r = (AcDbLinetypeTableRecord*)Module1.FindRecord(db->linetypeTable, "GAS").stub->obj;
+            Assert.True(r->numDashes == 3 && Math.Abs(r->patternLength - 0.95) < 1e-12);
             Assert.Equal(Es.eKeyNotFound, Module1.MaploadLineTypeFile(db, h, f));
             Assert.Equal(Es.eFileNotFound, Module1.MaploadLineTypeFile(db, n, m));
             Assert.Equal(Es.eDuplicateKey, Module1.MaploadLineTypeFile(db, n, f));

@@ -247,6 +247,7 @@ public unsafe class ModuleJobsTests
         Assert.True(Module1.fzq(&o, &style, id, 2.5));
         Assert.False(Module1.fzq(&o, &style, default, 9));
         Assert.Equal((2.5, 0.5, 1.25), (o.height, o.widthFactor, o.charWidth));
+        Assert.Equal(0, ((AcDbObject*)id.stub->obj)->openedFor);
     }
 
     [Fact]
@@ -262,6 +263,8 @@ public unsafe class ModuleJobsTests
         _variant_t src = default, dst = default;
         src.variant.vt = 5; src.variant.llVal = 1234;
         Assert.True(Module1.gbq(&dst, &src) == &dst && dst.variant.vt == 5 && dst.variant.llVal == 1234);
+        src.variant.vt = 10;
+        Assert.True(Module1.gbq(&dst, &src) == &dst && dst.variant.vt == 10);
         src.variant.vt = 8;
         IntPtr s = (IntPtr)(&src), d = (IntPtr)(&dst);
         Assert.Equal(unchecked((int)0x80020008), Assert.Throws<COMException>(() => Module1.gbq((_variant_t*)d, (_variant_t*)s)).HResult);
