@@ -13,7 +13,7 @@ unsafe
     container->wrapper.entity.color.value = 3;
     container->wrapper.entity.position = new AcGePoint3d { x = 1, y = 2, z = 3 };
     AcDbDxfFiler filer = default;
-    Console.WriteLine($"DXF out: {Module1.ftw((MapsWrapper*)container, &filer)}, {filer.length} bytes");
+    Console.WriteLine($"DXF out: {Module1.WrapperDxfOutFields((MapsWrapper*)container, &filer)}, {filer.length} bytes");
 
     MapsContainer* copy = (MapsContainer*)Module1.acrxCreateObject("MapsContainer");
     Console.WriteLine($"DXF in: {Module1.ReadContainerDxf(copy, &filer)}");

@@ -28,58 +28,58 @@ internal unsafe partial class Module1
         return a;
     }
 
-    internal static AnnotAlignType* egw(AnnotAlignType* a, int alignType)
+    internal static AnnotAlignType* ConstructAnnotAlignType(AnnotAlignType* a, int alignType)
     {
         NativeMemory.Clear(a, (nuint)sizeof(AnnotAlignType));
         a->alignType = alignType;
         return a;
     }
 
-    internal static AnnotationViewType* egx(AnnotationViewType* a, int viewType)
+    internal static AnnotationViewType* ConstructAnnotationViewType(AnnotationViewType* a, int viewType)
     {
         NativeMemory.Clear(a, (nuint)sizeof(AnnotationViewType));
         a->viewType = viewType;
         return a;
     }
 
-    internal static AnnotMod* egy(AnnotMod* a, int mod)
+    internal static AnnotMod* ConstructAnnotMod(AnnotMod* a, int mod)
     {
         NativeMemory.Clear(a, (nuint)sizeof(AnnotMod));
         a->mod = mod;
         return a;
     }
 
-    internal static ItemNum* fqn(ItemNum* a)
+    internal static ItemNum* ConstructItemNum(ItemNum* a)
     {
         NativeMemory.Clear(a, (nuint)sizeof(ItemNum));
         return a;
     }
 
-    internal static Elevations* etv(Elevations* a)
+    internal static Elevations* ConstructElevations(Elevations* a)
     {
         NativeMemory.Clear(a, (nuint)sizeof(Elevations));
         return a;
     }
 
-    internal static DuctSets* esl(DuctSets* a)
+    internal static DuctSets* ConstructDuctSets(DuctSets* a)
     {
         NativeMemory.Clear(a, (nuint)sizeof(DuctSets));
         return a;
     }
 
-    internal static Dimension* epx(Dimension* a)
+    internal static Dimension* ConstructDimension(Dimension* a)
     {
         NativeMemory.Clear(a, (nuint)sizeof(Dimension));
         return a;
     }
 
-    internal static DuctSizes* esv(DuctSizes* a)
+    internal static DuctSizes* ConstructDuctSizes(DuctSizes* a)
     {
         NativeMemory.Clear(a, (nuint)sizeof(DuctSizes));
         return a;
     }
 
-    internal static MapsXtraInfo* eog(MapsXtraInfo* a)
+    internal static MapsXtraInfo* ConstructMapsXtraInfo(MapsXtraInfo* a)
     {
         NativeMemory.Clear(a, (nuint)sizeof(MapsXtraInfo));
         return a;
@@ -92,50 +92,50 @@ internal unsafe partial class Module1
         DestroyDirectionHolder(&a->directions);
     }
 
-    internal static void eax(AliasTexts* a)
+    internal static void DestroyAliasTexts(AliasTexts* a)
     {
         ebv((Annotation*)a);
     }
 
-    internal static void enq(CustomObjText* a)
+    internal static void DestroyCustomObjText(CustomObjText* a)
     {
         ebv((Annotation*)a);
     }
 
-    internal static void epy(Dimension* a)
+    internal static void DestroyDimension(Dimension* a)
     {
         ebv((Annotation*)a);
     }
 
-    internal static void eso(DuctSets* a)
+    internal static void DestroyDuctSets(DuctSets* a)
     {
         ebv((Annotation*)a);
     }
 
-    internal static void esw(DuctSizes* a)
+    internal static void DestroyDuctSizes(DuctSizes* a)
     {
         ebv((Annotation*)a);
     }
 
-    internal static void etw(Elevations* a)
+    internal static void DestroyElevations(Elevations* a)
     {
         ebv((Annotation*)a);
     }
 
-    internal static void fqo(ItemNum* a)
+    internal static void DestroyItemNum(ItemNum* a)
     {
         ebv((Annotation*)a);
     }
 
-    internal static void eho(AnnotMod* a)
+    internal static void DestroyAnnotMod(AnnotMod* a)
     {
     }
 
-    internal static void eoh(MapsXtraInfo* a)
+    internal static void DestroyMapsXtraInfo(MapsXtraInfo* a)
     {
     }
 
-    internal static void eyd(MapsCadInfo* a)
+    internal static void DestroyMapsCadInfo(MapsCadInfo* a)
     {
     }
 

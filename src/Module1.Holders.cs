@@ -125,12 +125,12 @@ internal unsafe partial class Module1
         return (Point3D*)ListAt(a, which, sizeof(Point3D));
     }
 
-    internal static GripPoint3D* fsy(GripArray* a, int which)
+    internal static GripPoint3D* GetGripAtCore(GripArray* a, int which)
     {
         return (GripPoint3D*)ListAt(a, which, sizeof(GripPoint3D));
     }
 
-    internal static LineSegment* fvh(NativeSegments* a, int which)
+    internal static LineSegment* GetSegmentAtCore(NativeSegments* a, int which)
     {
         return (LineSegment*)ListAt(a, which, sizeof(LineSegment));
     }
@@ -255,22 +255,22 @@ internal unsafe partial class Module1
         FreeList(a);
     }
 
-    internal static void fpa(LineArrayHolder* a)
+    internal static void DestroyLineArrayHolderCore(LineArrayHolder* a)
     {
         FreeList(a);
     }
 
-    internal static void fpi(DoubleArrayHolder* a)
+    internal static void DestroyDoubleArrayHolderCore(DoubleArrayHolder* a)
     {
         FreeList(a);
     }
 
-    internal static void ftf(GripArray* a)
+    internal static void DestroyGripArrayCore(GripArray* a)
     {
         FreeList(a);
     }
 
-    internal static void ggl(NativeTag* a)
+    internal static void DestroyNativeTagCore(NativeTag* a)
     {
         FreeList(a);
     }
@@ -345,32 +345,32 @@ internal unsafe partial class Module1
         FreeList(a);
     }
 
-    internal static void fqh(NativeNode* a, int keep)
+    internal static void DestroyNativeNodeCore(NativeNode* a, int keep)
     {
         FreeList(a);
     }
 
-    internal static void fqj(NativeNode* a, int keep)
+    internal static void ReleaseNativeNodeCore(NativeNode* a, int keep)
     {
         FreeList(a);
     }
 
-    internal static void ftd(NativeStack* a, int keep)
+    internal static void DestroyNativeStackCore(NativeStack* a, int keep)
     {
         FreeList(a);
     }
 
-    internal static void ftj(NativeStack* a, int keep)
+    internal static void ReleaseNativeStackCore(NativeStack* a, int keep)
     {
         FreeList(a);
     }
 
-    internal static void ggi(NativeMap* a, int keep)
+    internal static void ReleaseNativeMapCore(NativeMap* a, int keep)
     {
         FreeList(a);
     }
 
-    internal static void ggj(NativeMap* a, int keep)
+    internal static void DestroyNativeMapCore(NativeMap* a, int keep)
     {
         FreeList(a);
     }

@@ -52,7 +52,7 @@ internal unsafe partial class Module1
         db->customActive = active;
     }
 
-    internal static MapsWrapper* ftq(MapsWrapper* wrapper, long data)
+    internal static MapsWrapper* ConstructMapsWrapper(MapsWrapper* wrapper, long data)
     {
         NativeMemory.Clear(wrapper, (nuint)sizeof(MapsWrapper));
         ConstructEntity(&wrapper->entity, mapsWrapperClass);
@@ -60,21 +60,21 @@ internal unsafe partial class Module1
         return wrapper;
     }
 
-    internal static MapsContainer* eyh(MapsContainer* container, long item)
+    internal static MapsContainer* ConstructMapsContainer(MapsContainer* container, long item)
     {
         NativeMemory.Clear(container, (nuint)sizeof(MapsContainer));
-        ftq(&container->wrapper, 0L);
+        ConstructMapsWrapper(&container->wrapper, 0L);
         container->wrapper.entity.obj.rx.isA = mapsContainerClass;
         container->item = (ItemStruct*)item;
         return container;
     }
 
-    internal static void eyi(MapsContainer* container)
+    internal static void DestroyMapsContainer(MapsContainer* container)
     {
-        fuh((AcDbEntity*)container);
+        DestroyEntity((AcDbEntity*)container);
     }
 
-    internal static MapsDbArchive* eoj(MapsDbArchive* archive, long data)
+    internal static MapsDbArchive* ConstructMapsDbArchive(MapsDbArchive* archive, long data)
     {
         NativeMemory.Clear(archive, (nuint)sizeof(MapsDbArchive));
         ConstructObject(&archive->obj, mapsDbArchiveClass);
@@ -82,41 +82,41 @@ internal unsafe partial class Module1
         return archive;
     }
 
-    internal static MapDesignObj* frb(MapDesignObj* mapObj)
+    internal static MapDesignObj* ConstructMapDesignObj(MapDesignObj* mapObj)
     {
         NativeMemory.Clear(mapObj, (nuint)sizeof(MapDesignObj));
-        ftq(&mapObj->wrapper, 0L);
+        ConstructMapsWrapper(&mapObj->wrapper, 0L);
         mapObj->wrapper.entity.obj.rx.isA = mapDesignObjClass;
         return mapObj;
     }
 
-    internal static DesignObj* fre(MapDesignObj* mapObj)
+    internal static DesignObj* GetDesignObj(MapDesignObj* mapObj)
     {
         return &mapObj->design;
     }
 
-    internal static CALVEZAMapWrapper* fui(CALVEZAMapWrapper* wrapper)
+    internal static CALVEZAMapWrapper* ConstructCalvezaMapWrapper(CALVEZAMapWrapper* wrapper)
     {
         NativeMemory.Clear(wrapper, (nuint)sizeof(CALVEZAMapWrapper));
-        ftq(&wrapper->wrapper, 0L);
+        ConstructMapsWrapper(&wrapper->wrapper, 0L);
         wrapper->wrapper.entity.obj.rx.isA = calvezaMapWrapperClass;
         return wrapper;
     }
 
-    internal static Acad.ErrorStatus ftt(MapsWrapper* wrapper, AcDbDwgFiler* filer)
+    internal static Acad.ErrorStatus WrapperDwgInFields(MapsWrapper* wrapper, AcDbDwgFiler* filer)
     {
         AssertWriteEnabled((AcDbObject*)wrapper, 1, 1);
         return EntityDwgInFields((AcDbEntity*)wrapper, filer);
     }
 
-    internal static Acad.ErrorStatus ftu(MapsWrapper* wrapper, AcDbDwgFiler* filer)
+    internal static Acad.ErrorStatus WrapperDwgOutFields(MapsWrapper* wrapper, AcDbDwgFiler* filer)
     {
         AssertReadEnabled((AcDbObject*)wrapper);
         return EntityDwgOutFields((AcDbEntity*)wrapper, filer);
     }
 
     // Adds the node at the end, after the previous node when its position is relative, and a line to it.
-    internal static int hjd(DesignObj* design, LineNode* newNode, int nodePosIsAbs)
+    internal static int InsertNodeCore(DesignObj* design, LineNode* newNode, int nodePosIsAbs)
     {
         int count = design->nodes.count;
         LineNode node = *newNode;
@@ -138,12 +138,12 @@ internal unsafe partial class Module1
         return design->nodes.count;
     }
 
-    internal static void hje(DesignObj* design, Point3DHolder* points, int reserved1, int reserved2)
+    internal static void AddNodesCore(DesignObj* design, Point3DHolder* points, int reserved1, int reserved2)
     {
         for (int i = 0; i < points->list.count; i++)
         {
             LineNode node = new LineNode { position = *GetPoint3DAt(points, i) };
-            hjd(design, &node, 1);
+            InsertNodeCore(design, &node, 1);
         }
     }
 
@@ -178,7 +178,7 @@ internal unsafe partial class Module1
         return InsideFace(face, viewDir, &((LineNode*)ListAt(&design->nodes, node, sizeof(LineNode)))->position);
     }
 
-    internal static int hiv(DesignObj* design, Face3D* face, Point3D* viewDir, IntPointerHolder* nodeIndexes)
+    internal static int FindNodesInFaceCore(DesignObj* design, Face3D* face, Point3D* viewDir, IntPointerHolder* nodeIndexes)
     {
         int found = 0;
         for (int i = 0; i < design->nodes.count; i++)
@@ -192,7 +192,7 @@ internal unsafe partial class Module1
         return found;
     }
 
-    internal static int hiw(DesignObj* design, Face3D* face, Point3D* viewDir, IntPointerHolder* lineIndexes)
+    internal static int FindLinesInFaceCore(DesignObj* design, Face3D* face, Point3D* viewDir, IntPointerHolder* lineIndexes)
     {
         int found = 0;
         for (int i = 0; i < design->lines.list.count; i++)
@@ -232,7 +232,7 @@ internal unsafe partial class Module1
         return item->isStraight;
     }
 
-    internal static int hhl(ItemStruct* item, int checkcLine)
+    internal static int ItemIsFlex(ItemStruct* item, int checkcLine)
     {
         return item->isFlex;
     }
@@ -290,7 +290,7 @@ internal unsafe partial class Module1
         }
     }
 
-    internal static DuctEndInfo* erc(DuctEndInfo* info, long item, uint flags, int atEnd)
+    internal static DuctEndInfo* ConstructDuctEndInfo(DuctEndInfo* info, long item, uint flags, int atEnd)
     {
         NativeMemory.Clear(info, (nuint)sizeof(DuctEndInfo));
         info->item = item;
@@ -350,7 +350,7 @@ internal unsafe partial class Module1
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static bool fzf(TextOrienter* orienter, AcGiTextStyle* style, AcDbObjectId styleId, double height)
+    internal static bool SetTextStyleCore(TextOrienter* orienter, AcGiTextStyle* style, AcDbObjectId styleId, double height)
     {
         AcDbTextStyleTableRecord* record;
         if (OpenTextStyleTableRecord(&record, styleId, AcDb.OpenMode.kForRead, false) != Acad.ErrorStatus.eOk)
@@ -362,22 +362,22 @@ internal unsafe partial class Module1
         data->xScale = record->xScale;
         Buffer.MemoryCopy(record->fileName, data->fileName, 128, 128);
         CloseObject((AcDbObject*)record);
-        gcg(&orienter->style, style);
+        AssignTextStyle(&orienter->style, style);
         orienter->height = height;
         return true;
     }
 
-    internal static void fzc(TextOrienter* orienter)
+    internal static void UpdateWidthFactor(TextOrienter* orienter)
     {
         orienter->widthFactor = orienter->style.parameter.shared.data->xScale;
     }
 
-    internal static void fzd(TextOrienter* orienter)
+    internal static void UpdateCharWidth(TextOrienter* orienter)
     {
         orienter->charWidth = orienter->height * orienter->widthFactor;
     }
 
-    internal static void gbi(LinearGroupInfo* target, LinearGroupInfo* other)
+    internal static void CopyLinearGroupInfo(LinearGroupInfo* target, LinearGroupInfo* other)
     {
         *target = *other;
     }

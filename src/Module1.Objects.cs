@@ -9,33 +9,33 @@ internal unsafe partial class Module1
     /// bit 0 of flags is set. Returns the pointer either way so a caller doing array deletion can
     /// keep walking.
     /// </summary>
-    internal static void* fow(MapsContainer* container, uint flags)
+    internal static void* DeleteMapsContainer(MapsContainer* container, uint flags)
     {
-        eyi(container);
+        DestroyMapsContainer(container);
         // Unlike the other deleting destructors here, this one also checks for null before
         // freeing, so a null container passed with bit 0 set is torn down but never freed.
         if (((uint)flags & 1) != 0 && container != null)
         {
-            egm(container);
+            FreeObject(container);
         }
         return container;
     }
 
-    internal static void fpb(LineArrayHolder* holder)
+    internal static void DestroyLineArrayHolder(LineArrayHolder* holder)
     {
-        fpa(holder);
+        DestroyLineArrayHolderCore(holder);
     }
 
-    internal static int* fpg(ItemHolderT* holder)
+    internal static int* GetItemHolderTItems(ItemHolderT* holder)
     {
         // Reads the first 8-byte field of the holder as the data pointer; the holder must be laid
         // out with its buffer pointer at offset zero.
         return (int*)*(long*)holder;
     }
 
-    internal static void* fph(MapsCadInfo* info, uint flags)
+    internal static void* DeleteMapsCadInfo(MapsCadInfo* info, uint flags)
     {
-        eyd(info);
+        DestroyMapsCadInfo(info);
         if (((uint)flags & 1) != 0)
         {
             delete(info);
@@ -43,17 +43,17 @@ internal unsafe partial class Module1
         return info;
     }
 
-    internal static void fpj(DoubleArrayHolder* holder)
+    internal static void DestroyDoubleArrayHolder(DoubleArrayHolder* holder)
     {
-        fpi(holder);
+        DestroyDoubleArrayHolderCore(holder);
     }
 
-    internal static Acad.ErrorStatus fpl(AcDbDatabase* database, AcDbViewportTable** table, AcDb.OpenMode mode)
+    internal static Acad.ErrorStatus OpenViewportTable(AcDbDatabase* database, AcDbViewportTable** table, AcDb.OpenMode mode)
     {
-        return gmw(database, table, mode);
+        return GetViewportTable(database, table, mode);
     }
 
-    internal static void** fpy(NativeArray* array, int index)
+    internal static void** GetPointer(NativeArray* array, int index)
     {
         // Element address is base plus index times 8, so each slot is one pointer wide. There is
         // no bounds check; index must be within the array's logical length. Example: index 3 gives
@@ -61,19 +61,19 @@ internal unsafe partial class Module1
         return (void**)((long)index * 8 + *(long*)array);
     }
 
-    internal static AcDbHardPointerId* fqc(AcDbHardPointerId* pointerId, AcDbObjectId* objectId)
+    internal static AcDbHardPointerId* InitHardPointerId(AcDbHardPointerId* pointerId, AcDbObjectId* objectId)
     {
         *(long*)pointerId = *(long*)objectId;
         return pointerId;
     }
 
-    internal static AcDbHardPointerId* egh(AcDbHardPointerId* pointerId)
+    internal static AcDbHardPointerId* InitHardPointerId(AcDbHardPointerId* pointerId)
     {
         *(long*)pointerId = 0;
         return pointerId;
     }
 
-    internal static void* fqg(Annotation* annotation, uint flags)
+    internal static void* DeleteAnnotation(Annotation* annotation, uint flags)
     {
         ebv(annotation);
         if (((uint)flags & 1) != 0)
@@ -83,24 +83,24 @@ internal unsafe partial class Module1
         return annotation;
     }
 
-    internal static void fqi(NativeNode* node)
+    internal static void DestroyNativeNode(NativeNode* node)
     {
-        fqh(node, 0);
+        DestroyNativeNodeCore(node, 0);
     }
 
-    internal static void fqk(NativeNode* node)
+    internal static void ReleaseNativeNode(NativeNode* node)
     {
-        fqj(node, 0);
+        ReleaseNativeNodeCore(node, 0);
     }
 
-    internal static int fqm(MapsCadInfo* info)
+    internal static int GetMapsCadInfoTypeId(MapsCadInfo* info)
     {
         // Fixed class identifier for this type; persisted data may depend on it, so it must stay
         // unique and must not change.
         return -1987766896;
     }
 
-    internal static void fqq(ItemNum* itemNum, DiskFile* diskFile)
+    internal static void SaveItemNum(ItemNum* itemNum, DiskFile* diskFile)
     {
         PrepareDiskFile(diskFile);
         // The disk file step runs before the base annotation write; changing the order changes the
@@ -108,7 +108,7 @@ internal unsafe partial class Module1
         SaveAnnotation((Annotation*)itemNum, diskFile);
     }
 
-    internal static int fqz(ItemNum* itemNum)
+    internal static int GetItemNumTypeId(ItemNum* itemNum)
     {
         // Fixed class identifier, two above the one returned for the cad info type; keep these
         // values distinct.
@@ -117,121 +117,121 @@ internal unsafe partial class Module1
 
     internal static void RegisterDesignObjClasses()
     {
-        mapsWrapperClass = newAcRxClass("MapsWrapper", "AcDbEntity", &ggw);
-        mapsContainerClass = newAcRxClass("MapsContainer", "MapsWrapper", &gha);
-        mapsDbArchiveClass = newAcRxClass("MapsDbArchive", "AcDbObject", &ghe);
-        mapDesignObjClass = newAcRxClass("MapDesignObj", "MapsWrapper", &ghi);
-        calvezaMapWrapperClass = newAcRxClass("CALVEZAMapWrapper", "MapsWrapper", &ghm);
+        mapsWrapperClass = newAcRxClass("MapsWrapper", "AcDbEntity", &CreateMapsWrapper);
+        mapsContainerClass = newAcRxClass("MapsContainer", "MapsWrapper", &CreateMapsContainer);
+        mapsDbArchiveClass = newAcRxClass("MapsDbArchive", "AcDbObject", &CreateMapsDbArchive);
+        mapDesignObjClass = newAcRxClass("MapDesignObj", "MapsWrapper", &CreateMapDesignObj);
+        calvezaMapWrapperClass = newAcRxClass("CALVEZAMapWrapper", "MapsWrapper", &CreateCalvezaMapWrapper);
     }
 
-    internal static Acad.ErrorStatus frn(MapDesignObj* mapObj, AcDbDwgFiler* filer)
+    internal static Acad.ErrorStatus MapDesignObjDwgOutFields(MapDesignObj* mapObj, AcDbDwgFiler* filer)
     {
-        return ftu((MapsWrapper*)mapObj, filer);
+        return WrapperDwgOutFields((MapsWrapper*)mapObj, filer);
     }
 
-    internal static Acad.ErrorStatus fro(MapDesignObj* mapObj, AcDbDxfFiler* filer)
+    internal static Acad.ErrorStatus MapDesignObjDxfInFields(MapDesignObj* mapObj, AcDbDxfFiler* filer)
     {
-        return ftv((MapsWrapper*)mapObj, filer);
+        return WrapperDxfInFields((MapsWrapper*)mapObj, filer);
     }
 
-    internal static Acad.ErrorStatus frp(MapDesignObj* mapObj, AcDbDxfFiler* filer)
+    internal static Acad.ErrorStatus MapDesignObjDxfOutFields(MapDesignObj* mapObj, AcDbDxfFiler* filer)
     {
-        return ftw((MapsWrapper*)mapObj, filer);
+        return WrapperDxfOutFields((MapsWrapper*)mapObj, filer);
     }
 
-    internal static void fru(MapDesignObj* mapObj, Point3DHolder* points)
+    internal static void AddNodes(MapDesignObj* mapObj, Point3DHolder* points)
     {
         // Every forwarding call below first resolves the inner design object and does nothing when
         // it is null.
-        DesignObj* pDesObj = fre(mapObj);
+        DesignObj* pDesObj = GetDesignObj(mapObj);
         if (pDesObj != null)
         {
-            hje(pDesObj, points, 0, 0);
+            AddNodesCore(pDesObj, points, 0, 0);
         }
     }
 
-    internal static int frv(MapDesignObj* mapObj, LineNode* newNode, int nodePosIsAbs)
+    internal static int InsertNode(MapDesignObj* mapObj, LineNode* newNode, int nodePosIsAbs)
     {
         // Returns 0 when there is no design object or no node, with nothing touched.
         int num = 0;
-        DesignObj* pDesObj = fre(mapObj);
+        DesignObj* pDesObj = GetDesignObj(mapObj);
         if (pDesObj != null && newNode != null)
         {
             // The object is opened for write before the node is inserted, and the modified state
             // is recorded after, so the insert is part of the same change.
             AssertWriteEnabled((AcDbObject*)mapObj, 1, 1);
-            num = hjd(pDesObj, newNode, nodePosIsAbs);
-            hjc((AcDbEntity*)mapObj, 1);
+            num = InsertNodeCore(pDesObj, newNode, nodePosIsAbs);
+            RecordGraphicsModified((AcDbEntity*)mapObj, 1);
         }
         return num;
     }
 
-    internal static Acad.ErrorStatus fsb(MapDesignObj* mapsObj, AcGeMatrix3d* xform, AcDbEntity** ent)
+    internal static Acad.ErrorStatus MapDesignObjTransformedCopy(MapDesignObj* mapsObj, AcGeMatrix3d* xform, AcDbEntity** ent)
     {
         return 0;
     }
 
-    internal static Acad.ErrorStatus fsc(MapDesignObj* mapObj, AcDbEntity* ent, AcDb.Intersect intType, Point3dArray* points, int thisGsMarker, int otherGsMarker)
+    internal static Acad.ErrorStatus MapDesignObjIntersectWith(MapDesignObj* mapObj, AcDbEntity* ent, AcDb.Intersect intType, Point3dArray* points, int thisGsMarker, int otherGsMarker)
     {
         // Only the overload without a projection plane forwards to the base intersection; the
         // plane overload returns 0 with no points added.
-        return hiz((AcDbEntity*)mapObj, ent, intType, points, thisGsMarker, otherGsMarker);
+        return EntityIntersectWith((AcDbEntity*)mapObj, ent, intType, points, thisGsMarker, otherGsMarker);
     }
 
-    internal static Acad.ErrorStatus fsc(MapDesignObj* mapsObj, AcDbEntity* ent, AcDb.Intersect intType, AcGePlane* projPlane, Point3dArray* points, int thisGsMarker, int otherGsMarker)
+    internal static Acad.ErrorStatus MapDesignObjIntersectWith(MapDesignObj* mapsObj, AcDbEntity* ent, AcDb.Intersect intType, AcGePlane* projPlane, Point3dArray* points, int thisGsMarker, int otherGsMarker)
     {
         return 0;
     }
 
-    internal static void fse(MapDesignObj* mapObj, AcGiCommonDraw* mode, LineSection* line)
+    internal static void DrawLineSection(MapDesignObj* mapObj, AcGiCommonDraw* mode, LineSection* line)
     {
     }
 
-    internal static int fsi(MapDesignObj* mapObj, Face3D* face, Point3D* viewDir, IntPointerHolder* lineIndexes)
+    internal static int FindLinesInFace(MapDesignObj* mapObj, Face3D* face, Point3D* viewDir, IntPointerHolder* lineIndexes)
     {
         int num = 0;
-        DesignObj* pDesObj = fre(mapObj);
+        DesignObj* pDesObj = GetDesignObj(mapObj);
         if (pDesObj != null)
         {
-            num = hiw(pDesObj, face, viewDir, lineIndexes);
+            num = FindLinesInFaceCore(pDesObj, face, viewDir, lineIndexes);
         }
         return num;
     }
 
-    internal static int fsj(MapDesignObj* mapObj, Face3D* face, Point3D* viewDir, IntPointerHolder* nodeIndexes)
+    internal static int FindNodesInFace(MapDesignObj* mapObj, Face3D* face, Point3D* viewDir, IntPointerHolder* nodeIndexes)
     {
         int num = 0;
-        DesignObj* pDesObj = fre(mapObj);
+        DesignObj* pDesObj = GetDesignObj(mapObj);
         if (pDesObj != null)
         {
-            num = hiv(pDesObj, face, viewDir, nodeIndexes);
+            num = FindNodesInFaceCore(pDesObj, face, viewDir, nodeIndexes);
         }
         return num;
     }
 
-    internal static GripPoint3D* fss(GripArray* grips, int which)
+    internal static GripPoint3D* GetGripAt(GripArray* grips, int which)
     {
-        return fsy(grips, which);
+        return GetGripAtCore(grips, which);
     }
 
-    internal static void fsu(NativeStack* stack)
+    internal static void DestroyNativeStack(NativeStack* stack)
     {
-        ftd(stack, 0);
+        DestroyNativeStackCore(stack, 0);
     }
 
-    internal static void fsx(GripArray* grips)
+    internal static void DestroyGripArray(GripArray* grips)
     {
-        ftf(grips);
+        DestroyGripArrayCore(grips);
     }
 
-    internal static MapDesignObj* fta(MapDesignObj* mapObj)
+    internal static MapDesignObj* AsMapDesignObj(MapDesignObj* mapObj)
     {
         return mapObj;
     }
 
-    internal static void fti(NativeStack* stack)
+    internal static void ReleaseNativeStack(NativeStack* stack)
     {
-        ftj(stack, 0);
+        ReleaseNativeStackCore(stack, 0);
     }
 
     internal static int ftk(MapsWrapper* wrapper)
@@ -246,7 +246,7 @@ internal unsafe partial class Module1
     /// <summary>
     /// Returns the smaller of the two; on a tie the first is returned. Example: (4, 9) gives 4.
     /// </summary>
-    internal static int ftn(int first, int second)
+    internal static int MinInt(int first, int second)
     {
         int result;
         if (first > second)
@@ -260,58 +260,58 @@ internal unsafe partial class Module1
         return result;
     }
 
-    internal static uint fts(MapsWrapper* wrapper, AcGiDrawableTraits* traits)
+    internal static uint WrapperSetTraits(MapsWrapper* wrapper, AcGiDrawableTraits* traits)
     {
-        return hmm((AcDbObject*)wrapper, traits);
+        return EntitySetTraits((AcDbObject*)wrapper, traits);
     }
 
-    internal static Acad.ErrorStatus ftv(MapsWrapper* wrapper, AcDbDxfFiler* filer)
+    internal static Acad.ErrorStatus WrapperDxfInFields(MapsWrapper* wrapper, AcDbDxfFiler* filer)
     {
         // Marks the object as open for write before reading DXF, because reading replaces its
         // state.
         AssertWriteEnabled((AcDbObject*)wrapper, 1, 1);
-        return hlx((AcDbEntity*)wrapper, filer);
+        return EntityDxfInFields((AcDbEntity*)wrapper, filer);
     }
 
-    internal static Acad.ErrorStatus ftw(MapsWrapper* wrapper, AcDbDxfFiler* filer)
+    internal static Acad.ErrorStatus WrapperDxfOutFields(MapsWrapper* wrapper, AcDbDxfFiler* filer)
     {
         // Asserts read access before writing DXF out; nothing is modified.
         AssertReadEnabled((AcDbObject*)wrapper);
-        return hlw((AcDbEntity*)wrapper, filer);
+        return EntityDxfOutFields((AcDbEntity*)wrapper, filer);
     }
 
-    internal static int ftz(MapsWrapper* wrapper, AcGiWorldDraw* mode)
+    internal static int WrapperWorldDraw(MapsWrapper* wrapper, AcGiWorldDraw* mode)
     {
-        return hlt((AcDbObject*)wrapper, mode);
+        return EntityWorldDraw((AcDbObject*)wrapper, mode);
     }
 
-    internal static Acad.ErrorStatus fua(MapsWrapper* wrapper, AcDbExtents* extents)
+    internal static Acad.ErrorStatus WrapperGeomExtents(MapsWrapper* wrapper, AcDbExtents* extents)
     {
-        return hls((AcDbEntity*)wrapper, extents);
+        return EntityGeomExtents((AcDbEntity*)wrapper, extents);
     }
 
-    internal static Acad.ErrorStatus fub(MapsWrapper* wrapper, AcGeMatrix3d* xform, AcDbEntity** ent)
+    internal static Acad.ErrorStatus WrapperTransformedCopy(MapsWrapper* wrapper, AcGeMatrix3d* xform, AcDbEntity** ent)
     {
-        return hlr((AcDbEntity*)wrapper, xform, ent);
+        return EntityTransformedCopy((AcDbEntity*)wrapper, xform, ent);
     }
 
-    internal static Acad.ErrorStatus fuc(MapsWrapper* wrapper, Point3dArray* gripPoints, IndexList* osnapModes, IndexList* geomIds)
+    internal static Acad.ErrorStatus WrapperGripPoints(MapsWrapper* wrapper, Point3dArray* gripPoints, IndexList* osnapModes, IndexList* geomIds)
     {
-        return hlq((AcDbEntity*)wrapper, gripPoints, osnapModes, geomIds);
+        return EntityGripPoints((AcDbEntity*)wrapper, gripPoints, osnapModes, geomIds);
     }
 
-    internal static Acad.ErrorStatus fud(MapsWrapper* wrapper, IndexList* indices, AcGeVector3d* offset)
+    internal static Acad.ErrorStatus WrapperMoveGripPoints(MapsWrapper* wrapper, IndexList* indices, AcGeVector3d* offset)
     {
-        return hlp((AcDbEntity*)wrapper, indices, offset);
+        return EntityMoveGripPoints((AcDbEntity*)wrapper, indices, offset);
     }
 
     internal static void fue(void* pointer)
     {
     }
 
-    internal static void fuh(AcDbEntity* entity)
+    internal static void DestroyEntity(AcDbEntity* entity)
     {
-        gtq((AcDbObject*)entity);
+        DestroyObject((AcDbObject*)entity);
     }
 
     internal static void fuk(CALVEZAMapWrapper* wrapper)
@@ -326,36 +326,36 @@ internal unsafe partial class Module1
     {
     }
 
-    internal static void fur(CALVEZAMapWrapper* wrapper, AcGiViewportDraw* viewport)
+    internal static void CalvezaMapWrapperViewportDraw(CALVEZAMapWrapper* wrapper, AcGiViewportDraw* viewport)
     {
     }
 
-    internal static Acad.ErrorStatus fus(CALVEZAMapWrapper* wrapper, AcDbDwgFiler* filer)
+    internal static Acad.ErrorStatus CalvezaMapWrapperDwgInFields(CALVEZAMapWrapper* wrapper, AcDbDwgFiler* filer)
     {
-        return ftt((MapsWrapper*)wrapper, filer);
+        return WrapperDwgInFields((MapsWrapper*)wrapper, filer);
     }
 
-    internal static Acad.ErrorStatus fut(CALVEZAMapWrapper* wrapper, AcDbDwgFiler* filer)
+    internal static Acad.ErrorStatus CalvezaMapWrapperDwgOutFields(CALVEZAMapWrapper* wrapper, AcDbDwgFiler* filer)
     {
-        return ftu((MapsWrapper*)wrapper, filer);
+        return WrapperDwgOutFields((MapsWrapper*)wrapper, filer);
     }
 
-    internal static Acad.ErrorStatus fuu(CALVEZAMapWrapper* wrapper, AcDbDxfFiler* filer)
+    internal static Acad.ErrorStatus CalvezaMapWrapperDxfInFields(CALVEZAMapWrapper* wrapper, AcDbDxfFiler* filer)
     {
-        return ftv((MapsWrapper*)wrapper, filer);
+        return WrapperDxfInFields((MapsWrapper*)wrapper, filer);
     }
 
-    internal static Acad.ErrorStatus fuv(CALVEZAMapWrapper* wrapper, AcDbDxfFiler* filer)
+    internal static Acad.ErrorStatus CalvezaMapWrapperDxfOutFields(CALVEZAMapWrapper* wrapper, AcDbDxfFiler* filer)
     {
-        return ftw((MapsWrapper*)wrapper, filer);
+        return WrapperDxfOutFields((MapsWrapper*)wrapper, filer);
     }
 
-    internal static Acad.ErrorStatus fva(CALVEZAMapWrapper* wrapper, Point3dArray* stretchPoints)
+    internal static Acad.ErrorStatus CalvezaMapWrapperStretchPoints(CALVEZAMapWrapper* wrapper, Point3dArray* stretchPoints)
     {
         return 0;
     }
 
-    internal static Acad.ErrorStatus fvb(CALVEZAMapWrapper* wrapper, IndexList* indices, AcGeVector3d* offset)
+    internal static Acad.ErrorStatus CalvezaMapWrapperMovePoints(CALVEZAMapWrapper* wrapper, IndexList* indices, AcGeVector3d* offset)
     {
         // The object is opened for write even though no grip is moved and success is returned, so
         // the object is still flagged as modified.
@@ -363,22 +363,22 @@ internal unsafe partial class Module1
         return 0;
     }
 
-    internal static Acad.ErrorStatus fvc(CALVEZAMapWrapper* wrapper, AcGeMatrix3d* xform, AcDbEntity** ent)
+    internal static Acad.ErrorStatus CalvezaMapWrapperTransformedCopy(CALVEZAMapWrapper* wrapper, AcGeMatrix3d* xform, AcDbEntity** ent)
     {
         return 0;
     }
 
-    internal static Acad.ErrorStatus fvd(CALVEZAMapWrapper* wrapper, AcDbExtents* extents)
+    internal static Acad.ErrorStatus CalvezaMapWrapperGeomExtents(CALVEZAMapWrapper* wrapper, AcDbExtents* extents)
     {
         return 0;
     }
 
-    internal static LineSegment* fvg(NativeSegments* segments, int which)
+    internal static LineSegment* GetSegmentAt(NativeSegments* segments, int which)
     {
-        return fvh(segments, which);
+        return GetSegmentAtCore(segments, which);
     }
 
-    internal static CALVEZAMapWrapper* fvk(CALVEZAMapWrapper* wrapper)
+    internal static CALVEZAMapWrapper* AsCalvezaMapWrapper(CALVEZAMapWrapper* wrapper)
     {
         return wrapper;
     }
@@ -392,34 +392,34 @@ internal unsafe partial class Module1
         DestroyPoint3D(offset);
     }
 
-    internal static int fwl(OvalConn* conn, ItemStruct* item, AcGeVector3d* xAxis, AcGeVector3d* yAxis, int openEnd, EntityList* newEnts)
+    internal static int CreateOvalConnEntities(OvalConn* conn, ItemStruct* item, AcGeVector3d* xAxis, AcGeVector3d* yAxis, int openEnd, EntityList* newEnts)
     {
         return 0;
     }
 
-    internal static int fxj(FishPlateRectConn* conn, AcGiViewportDraw* viewport, Point3D* offset, int layerColour, AcDbObjectId lineTypeId, int reserved1, double reserved2, double reserved3, int plotting, int create2D, int drawFlange, AcDbObjectId layerId, int asHidden)
+    internal static int DrawFishPlateRectConnInViewport(FishPlateRectConn* conn, AcGiViewportDraw* viewport, Point3D* offset, int layerColour, AcDbObjectId lineTypeId, int reserved1, double reserved2, double reserved3, int plotting, int create2D, int drawFlange, AcDbObjectId layerId, int asHidden)
     {
         DestroyPoint3D(offset);
         return 0;
     }
 
-    internal static int fxu(RectConn* conn, ItemStruct* item, AcGeVector3d* xAxis, AcGeVector3d* yAxis, int openEnd, EntityList* newEnts)
+    internal static int CreateRectConnEntities(RectConn* conn, ItemStruct* item, AcGeVector3d* xAxis, AcGeVector3d* yAxis, int openEnd, EntityList* newEnts)
     {
         return 0;
     }
 
-    internal static AcGePoint3d* fyq(TextGripData* gripData, AcGePoint3d* point)
+    internal static AcGePoint3d* GetTextGripPoint(TextGripData* gripData, AcGePoint3d* point)
     {
         CopyPoint(point, (AcGePoint3d*)gripData);
         return point;
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static bool fyx(ObjectIdArray* ids, AcDbObjectId* value, int start)
+    internal static bool ContainsObjectId(ObjectIdArray* ids, AcDbObjectId* value, int start)
     {
         int num;
         // A result of -1 from the search means not found; any other index counts as present.
-        if (fyy(ids, value, start) == -1)
+        if (FindObjectId(ids, value, start) == -1)
         {
             num = 0;
         }
@@ -431,28 +431,28 @@ internal unsafe partial class Module1
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static bool fzq(TextOrienter* orienter, AcGiTextStyle* style, AcDbObjectId styleId, double height)
+    internal static bool SetTextStyle(TextOrienter* orienter, AcGiTextStyle* style, AcDbObjectId styleId, double height)
     {
         bool result = false;
         // The two follow-up steps run only after the style was set successfully; on failure the
         // orienter is left as it was and false is returned.
-        if (fzf(orienter, style, styleId, height))
+        if (SetTextStyleCore(orienter, style, styleId, height))
         {
-            fzc(orienter);
-            fzd(orienter);
+            UpdateWidthFactor(orienter);
+            UpdateCharWidth(orienter);
             result = true;
         }
         return result;
     }
 
-    internal static AcGePoint2d* fzu(Point2dArray* array, int index)
+    internal static AcGePoint2d* GetPoint2dAt(Point2dArray* array, int index)
     {
         // Each 2D point is two doubles, 16 bytes, so the element address is base plus index times
         // 16. Example: index 2 gives base + 32.
         return (AcGePoint2d*)((long)index * 16 + *(long*)array);
     }
 
-    internal static void fzy(AcGePoint2d* dest, ulong bufferLength, AcGePoint2d* source, ulong count, [MarshalAs(UnmanagedType.U1)] bool move, [MarshalAs(UnmanagedType.U1)] bool sameBuffer)
+    internal static void CopyPoints2d(AcGePoint2d* dest, ulong bufferLength, AcGePoint2d* source, ulong count, [MarshalAs(UnmanagedType.U1)] bool move, [MarshalAs(UnmanagedType.U1)] bool sameBuffer)
     {
         // A zero count copies nothing, so a null source with zero count never reaches the copy
         // routines.
@@ -473,7 +473,7 @@ internal unsafe partial class Module1
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static bool gac(Point2dArray* array, AcGePoint2d* buffer, ulong count)
+    internal static bool FreePoint2dArrayBuffer(Point2dArray* array, AcGePoint2d* buffer, ulong count)
     {
         if (buffer != null)
         {
@@ -483,56 +483,56 @@ internal unsafe partial class Module1
     }
 
     [System.Runtime.CompilerServices.SpecialName]
-    internal static std.exception_ptr* gad(std.exception_ptr* target, std.exception_ptr* source)
+    internal static std.exception_ptr* AssignExceptionPtr(std.exception_ptr* target, std.exception_ptr* source)
     {
         __ExceptionPtrCopy((void*)target, (void*)source);
         return target;
     }
 
-    internal static void gah(std._Iterator_base12* iterator)
+    internal static void DestroyIteratorBase(std._Iterator_base12* iterator)
     {
     }
 
     [System.Runtime.CompilerServices.SpecialName]
-    internal static std.lb* gai(std.lb* target, std.lb* source)
+    internal static std.lb* AssignLb(std.lb* target, std.lb* source)
     {
         return target;
     }
 
-    internal static AcDbObjectId* eao(AcDbObjectId* objectId, AcDbStub* stub)
+    internal static AcDbObjectId* InitObjectId(AcDbObjectId* objectId, AcDbStub* stub)
     {
         *(long*)objectId = (long)stub;
         return objectId;
     }
 
     [System.Runtime.CompilerServices.SpecialName]
-    internal static AcCmEntityColor* ftp(AcCmEntityColor* target, AcCmEntityColor* color)
+    internal static AcCmEntityColor* AssignColor(AcCmEntityColor* target, AcCmEntityColor* color)
     {
         *(int*)target = *(int*)color;
         return target;
     }
 
-    internal static AcCmEntityColor* gak(AcCmEntityColor* target, AcCmEntityColor* color)
+    internal static AcCmEntityColor* InitColor(AcCmEntityColor* target, AcCmEntityColor* color)
     {
         *(int*)target = *(int*)color;
         return target;
     }
 
     [System.Runtime.CompilerServices.SpecialName]
-    internal static AcCmTransparency* gal(AcCmTransparency* target, AcCmTransparency* other)
+    internal static AcCmTransparency* AssignTransparency(AcCmTransparency* target, AcCmTransparency* other)
     {
         *(int*)target = *(int*)other;
         return target;
     }
 
     [System.Runtime.CompilerServices.SpecialName]
-    internal static LinearGroupInfo* gbh(LinearGroupInfo* target, LinearGroupInfo* other)
+    internal static LinearGroupInfo* AssignLinearGroupInfo(LinearGroupInfo* target, LinearGroupInfo* other)
     {
-        gbi(target, other);
+        CopyLinearGroupInfo(target, other);
         return target;
     }
 
-    internal static void gbm(int hr)
+    internal static void CheckHResult(int hr)
     {
         // Only negative HRESULTs are failures; S_FALSE and other positive codes pass through
         // without throwing.
@@ -543,7 +543,7 @@ internal unsafe partial class Module1
     }
 
     [System.Runtime.CompilerServices.SpecialName]
-    internal static _variant_t* gbq(_variant_t* target, _variant_t* source)
+    internal static _variant_t* CopyVariant(_variant_t* target, _variant_t* source)
     {
         VariantInit((tagVARIANT*)target);
         // The target is initialised first so that VariantCopy, which clears its destination, does
@@ -568,33 +568,23 @@ internal unsafe partial class Module1
         return null;
     }
 
-    internal static void gcc(MapsWrapper* wrapper)
+    internal static void ConstructMapsWrapperDefault(MapsWrapper* wrapper)
     {
-        ftq(wrapper, 0);
+        ConstructMapsWrapper(wrapper, 0);
     }
 
-    internal static AcGiTextStyle* gcg(AcGiTextStyle* target, AcGiTextStyle* source)
+    internal static AcGiTextStyle* AssignTextStyle(AcGiTextStyle* target, AcGiTextStyle* source)
     {
-        hpk((AcGiParameter*)target, (AcGiParameter*)source);
+        AssignParameter((AcGiParameter*)target, (AcGiParameter*)source);
         return target;
     }
 
-    internal static void gci(AcGiParameter* parameter)
+    internal static void DestroyParameter(AcGiParameter* parameter)
     {
-        hpm((AcRxCopyOnWriteObject*)parameter);
+        ReleaseCopyOnWrite((AcRxCopyOnWriteObject*)parameter);
     }
 
-    internal static void* gck(CircConn* conn, uint flags)
-    {
-        DestroyConnBase((ConnBase*)conn);
-        if (((uint)flags & 1) != 0)
-        {
-            delete(conn);
-        }
-        return conn;
-    }
-
-    internal static void* gcm(RectConn* conn, uint flags)
+    internal static void* DeleteCircConn(CircConn* conn, uint flags)
     {
         DestroyConnBase((ConnBase*)conn);
         if (((uint)flags & 1) != 0)
@@ -604,7 +594,7 @@ internal unsafe partial class Module1
         return conn;
     }
 
-    internal static void* gco(OvalConn* conn, uint flags)
+    internal static void* DeleteRectConn(RectConn* conn, uint flags)
     {
         DestroyConnBase((ConnBase*)conn);
         if (((uint)flags & 1) != 0)
@@ -614,7 +604,17 @@ internal unsafe partial class Module1
         return conn;
     }
 
-    internal static Storable* gcp()
+    internal static void* DeleteOvalConn(OvalConn* conn, uint flags)
+    {
+        DestroyConnBase((ConnBase*)conn);
+        if (((uint)flags & 1) != 0)
+        {
+            delete(conn);
+        }
+        return conn;
+    }
+
+    internal static Storable* CreateAnnotAlignType()
     {
         // Factory pattern shared by the creators below: allocate a fixed size, then construct in
         // place. The flag records that construction finished; if the constructor throws, the
@@ -627,7 +627,7 @@ internal unsafe partial class Module1
         {
             if (ptr != null)
             {
-                ptr2 = egw(ptr, 0);
+                ptr2 = ConstructAnnotAlignType(ptr, 0);
                 flag = true;
             }
             else
@@ -646,12 +646,12 @@ internal unsafe partial class Module1
         return (Storable*)ptr2;
     }
 
-    internal static void gcq(AnnotAlignType* alignType)
+    internal static void ConstructAnnotAlignTypeDefault(AnnotAlignType* alignType)
     {
-        egw(alignType, 0);
+        ConstructAnnotAlignType(alignType, 0);
     }
 
-    internal static Storable* gcs()
+    internal static Storable* CreateAnnotationViewType()
     {
         AnnotationViewType* ptr = (AnnotationViewType*)@new(64UL);
         bool flag = false;
@@ -660,7 +660,7 @@ internal unsafe partial class Module1
         {
             if (ptr != null)
             {
-                ptr2 = egx(ptr, 0);
+                ptr2 = ConstructAnnotationViewType(ptr, 0);
                 flag = true;
             }
             else
@@ -679,12 +679,12 @@ internal unsafe partial class Module1
         return (Storable*)ptr2;
     }
 
-    internal static void gct(AnnotationViewType* viewType)
+    internal static void ConstructAnnotationViewTypeDefault(AnnotationViewType* viewType)
     {
-        egx(viewType, 0);
+        ConstructAnnotationViewType(viewType, 0);
     }
 
-    internal static Storable* gcv()
+    internal static Storable* CreateAnnotMod()
     {
         AnnotMod* ptr = (AnnotMod*)@new(112UL);
         bool flag = false;
@@ -693,7 +693,7 @@ internal unsafe partial class Module1
         {
             if (ptr != null)
             {
-                ptr2 = egy(ptr, 0);
+                ptr2 = ConstructAnnotMod(ptr, 0);
                 flag = true;
             }
             else
@@ -712,14 +712,14 @@ internal unsafe partial class Module1
         return (Storable*)ptr2;
     }
 
-    internal static void gcw(AnnotMod* annotMod)
+    internal static void ConstructAnnotModDefault(AnnotMod* annotMod)
     {
-        egy(annotMod, 0);
+        ConstructAnnotMod(annotMod, 0);
     }
 
-    internal static void* gcx(AnnotMod* annotMod, uint flags)
+    internal static void* DeleteAnnotMod(AnnotMod* annotMod, uint flags)
     {
-        eho(annotMod);
+        DestroyAnnotMod(annotMod);
         if (((uint)flags & 1) != 0)
         {
             delete(annotMod);
@@ -727,7 +727,7 @@ internal unsafe partial class Module1
         return annotMod;
     }
 
-    internal static Storable* gcy()
+    internal static Storable* CreateAnnotation()
     {
         Annotation* ptr = (Annotation*)@new(984UL);
         bool flag = false;
@@ -755,7 +755,7 @@ internal unsafe partial class Module1
         return (Storable*)ptr2;
     }
 
-    internal static Storable* gda()
+    internal static Storable* CreateItemNum()
     {
         ItemNum* ptr = (ItemNum*)@new(1344UL);
         bool flag = false;
@@ -764,7 +764,7 @@ internal unsafe partial class Module1
         {
             if (ptr != null)
             {
-                ptr2 = fqn(ptr);
+                ptr2 = ConstructItemNum(ptr);
                 flag = true;
             }
             else
@@ -783,9 +783,9 @@ internal unsafe partial class Module1
         return (Storable*)ptr2;
     }
 
-    internal static void* gdc(ItemNum* itemNum, uint flags)
+    internal static void* DeleteItemNum(ItemNum* itemNum, uint flags)
     {
-        fqo(itemNum);
+        DestroyItemNum(itemNum);
         if (((uint)flags & 1) != 0)
         {
             delete(itemNum);
@@ -793,7 +793,7 @@ internal unsafe partial class Module1
         return itemNum;
     }
 
-    internal static Storable* gdd()
+    internal static Storable* CreateElevations()
     {
         Elevations* ptr = (Elevations*)@new(1136UL);
         bool flag = false;
@@ -802,7 +802,7 @@ internal unsafe partial class Module1
         {
             if (ptr != null)
             {
-                ptr2 = etv(ptr);
+                ptr2 = ConstructElevations(ptr);
                 flag = true;
             }
             else
@@ -821,9 +821,9 @@ internal unsafe partial class Module1
         return (Storable*)ptr2;
     }
 
-    internal static void* gdf(Elevations* elevations, uint flags)
+    internal static void* DeleteElevations(Elevations* elevations, uint flags)
     {
-        etw(elevations);
+        DestroyElevations(elevations);
         if (((uint)flags & 1) != 0)
         {
             delete(elevations);
@@ -831,17 +831,17 @@ internal unsafe partial class Module1
         return elevations;
     }
 
-    internal static ConnDetail* gdg(ConnDetail* target, ConnDetail* source)
+    internal static ConnDetail* AssignConnDetail(ConnDetail* target, ConnDetail* source)
     {
         return target;
     }
 
-    internal static void gdj(DuctEndInfo* endInfo)
+    internal static void ConstructDuctEndInfoDefault(DuctEndInfo* endInfo)
     {
-        erc(endInfo, 0L, 0u, 0);
+        ConstructDuctEndInfo(endInfo, 0L, 0u, 0);
     }
 
-    internal static Storable* gdk()
+    internal static Storable* CreateAliasTexts()
     {
         AliasTexts* ptr = (AliasTexts*)@new(984UL);
         bool flag = false;
@@ -869,15 +869,15 @@ internal unsafe partial class Module1
         return (Storable*)ptr2;
     }
 
-    internal static AliasTexts* gdl(AliasTexts* target, AliasTexts* source)
+    internal static AliasTexts* AssignAliasTexts(AliasTexts* target, AliasTexts* source)
     {
         CopyAnnotationData((Annotation*)source, (Annotation*)target);
         return target;
     }
 
-    internal static void* gdm(AliasTexts* aliasTexts, uint flags)
+    internal static void* DeleteAliasTexts(AliasTexts* aliasTexts, uint flags)
     {
-        eax(aliasTexts);
+        DestroyAliasTexts(aliasTexts);
         if (((uint)flags & 1) != 0)
         {
             delete(aliasTexts);
@@ -885,7 +885,7 @@ internal unsafe partial class Module1
         return aliasTexts;
     }
 
-    internal static Storable* gdn()
+    internal static Storable* CreateDuctSets()
     {
         DuctSets* ptr = (DuctSets*)@new(1176UL);
         bool flag = false;
@@ -894,7 +894,7 @@ internal unsafe partial class Module1
         {
             if (ptr != null)
             {
-                ptr2 = esl(ptr);
+                ptr2 = ConstructDuctSets(ptr);
                 flag = true;
             }
             else
@@ -913,9 +913,9 @@ internal unsafe partial class Module1
         return (Storable*)ptr2;
     }
 
-    internal static void* gdp(DuctSets* ductSets, uint flags)
+    internal static void* DeleteDuctSets(DuctSets* ductSets, uint flags)
     {
-        eso(ductSets);
+        DestroyDuctSets(ductSets);
         if (((uint)flags & 1) != 0)
         {
             delete(ductSets);
@@ -923,7 +923,7 @@ internal unsafe partial class Module1
         return ductSets;
     }
 
-    internal static Storable* gdr()
+    internal static Storable* CreateDimension()
     {
         Dimension* ptr = (Dimension*)@new(1088UL);
         bool flag = false;
@@ -932,7 +932,7 @@ internal unsafe partial class Module1
         {
             if (ptr != null)
             {
-                ptr2 = epx(ptr);
+                ptr2 = ConstructDimension(ptr);
                 flag = true;
             }
             else
@@ -951,9 +951,9 @@ internal unsafe partial class Module1
         return (Storable*)ptr2;
     }
 
-    internal static void* gdt(Dimension* dimension, uint flags)
+    internal static void* DeleteDimension(Dimension* dimension, uint flags)
     {
-        epy(dimension);
+        DestroyDimension(dimension);
         if (((uint)flags & 1) != 0)
         {
             delete(dimension);
@@ -961,7 +961,7 @@ internal unsafe partial class Module1
         return dimension;
     }
 
-    internal static Storable* gdu()
+    internal static Storable* CreateCustomObjText()
     {
         CustomObjText* ptr = (CustomObjText*)@new(1064UL);
         bool flag = false;
@@ -989,14 +989,14 @@ internal unsafe partial class Module1
         return (Storable*)ptr2;
     }
 
-    internal static void gdw(CustomObjText* text)
+    internal static void ConstructCustomObjTextDefault(CustomObjText* text)
     {
         ConstructCustomObjText(text, 0);
     }
 
-    internal static void* gdx(CustomObjText* text, uint flags)
+    internal static void* DeleteCustomObjText(CustomObjText* text, uint flags)
     {
-        enq(text);
+        DestroyCustomObjText(text);
         if (((uint)flags & 1) != 0)
         {
             delete(text);
@@ -1004,7 +1004,7 @@ internal unsafe partial class Module1
         return text;
     }
 
-    internal static Storable* gdy()
+    internal static Storable* CreateDuctSizes()
     {
         DuctSizes* ptr = (DuctSizes*)@new(1056UL);
         bool flag = false;
@@ -1013,7 +1013,7 @@ internal unsafe partial class Module1
         {
             if (ptr != null)
             {
-                ptr2 = esv(ptr);
+                ptr2 = ConstructDuctSizes(ptr);
                 flag = true;
             }
             else
@@ -1032,9 +1032,9 @@ internal unsafe partial class Module1
         return (Storable*)ptr2;
     }
 
-    internal static void* gea(DuctSizes* ductSizes, uint flags)
+    internal static void* DeleteDuctSizes(DuctSizes* ductSizes, uint flags)
     {
-        esw(ductSizes);
+        DestroyDuctSizes(ductSizes);
         if (((uint)flags & 1) != 0)
         {
             delete(ductSizes);
@@ -1042,17 +1042,17 @@ internal unsafe partial class Module1
         return ductSizes;
     }
 
-    internal static AcDbDimension* ged(AcDbDimData* dimData)
+    internal static AcDbDimension* GetDimDataDimension(AcDbDimData* dimData)
     {
         return (AcDbDimension*)*(long*)dimData;
     }
 
-    internal static AcGePoint3d* gej(AcDbGripData* gripData)
+    internal static AcGePoint3d* GetGripDataPoint(AcDbGripData* gripData)
     {
         return (AcGePoint3d*)gripData;
     }
 
-    internal static Storable* gfa()
+    internal static Storable* CreateMapsCadInfo()
     {
         MapsCadInfo* ptr = (MapsCadInfo*)@new(232UL);
         bool flag = false;
@@ -1090,9 +1090,9 @@ internal unsafe partial class Module1
         return null;
     }
 
-    internal static void gfc(MapsContainer* container)
+    internal static void ConstructMapsContainerDefault(MapsContainer* container)
     {
-        eyh(container, 0);
+        ConstructMapsContainer(container, 0);
     }
 
     internal static void* gff(ulong size)
@@ -1125,12 +1125,12 @@ internal unsafe partial class Module1
         return null;
     }
 
-    internal static void gfj(MapsDbArchive* archive)
+    internal static void ConstructMapsDbArchiveDefault(MapsDbArchive* archive)
     {
-        eoj(archive, 0);
+        ConstructMapsDbArchive(archive, 0);
     }
 
-    internal static Storable* gfk()
+    internal static Storable* CreateMapsXtraInfo()
     {
         MapsXtraInfo* ptr = (MapsXtraInfo*)@new(56UL);
         bool flag = false;
@@ -1139,7 +1139,7 @@ internal unsafe partial class Module1
         {
             if (ptr != null)
             {
-                ptr2 = eog(ptr);
+                ptr2 = ConstructMapsXtraInfo(ptr);
                 flag = true;
             }
             else
@@ -1158,9 +1158,9 @@ internal unsafe partial class Module1
         return (Storable*)ptr2;
     }
 
-    internal static void* gfm(MapsXtraInfo* extraInfo, uint flags)
+    internal static void* DeleteMapsXtraInfo(MapsXtraInfo* extraInfo, uint flags)
     {
-        eoh(extraInfo);
+        DestroyMapsXtraInfo(extraInfo);
         if (((uint)flags & 1) != 0)
         {
             delete(extraInfo);
@@ -1168,24 +1168,24 @@ internal unsafe partial class Module1
         return extraInfo;
     }
 
-    internal static void gfw(NativeMap* map)
+    internal static void DestroyNativeMap(NativeMap* map)
     {
-        ggj(map, 0);
+        DestroyNativeMapCore(map, 0);
     }
 
-    internal static void gfz(NativeMap* map)
+    internal static void ReleaseNativeMap(NativeMap* map)
     {
-        ggi(map, 0);
+        ReleaseNativeMapCore(map, 0);
     }
 
-    internal static void ggb(NativeTag* tag)
+    internal static void DestroyNativeTag(NativeTag* tag)
     {
-        ggl(tag);
+        DestroyNativeTagCore(tag);
     }
 
-    internal static void* ggt(NativeArray* array, uint flags)
+    internal static void* DeleteNativeArray(NativeArray* array, uint flags)
     {
-        gho(array);
+        DestroyNativeArray(array);
         if (((uint)flags & 1) != 0)
         {
             delete(array);
@@ -1193,109 +1193,109 @@ internal unsafe partial class Module1
         return array;
     }
 
-    internal static AcRxObject* ggw()
+    internal static AcRxObject* CreateMapsWrapper()
     {
         // Same allocate-then-construct pattern, but unwinding goes through the runtime's delete
         // helper with the operator-delete thunk, so a constructor throw releases memory the way
         // the allocator expects.
-        void* ptr = gnz(168ul);
+        void* ptr = AllocateObject(168ul);
         MapsWrapper* result = null;
         MapsWrapper* ptr2 = (MapsWrapper*)ptr;
         bool flag = false;
         try
         {
-            result = (MapsWrapper*)ftq((MapsWrapper*)ptr, 0L);
+            result = (MapsWrapper*)ConstructMapsWrapper((MapsWrapper*)ptr, 0L);
             flag = true;
         }
         finally
         {
             if (!flag)
             {
-                ___CxxCallUnwindDelDtor((delegate*<void*, void>)(&egm), ptr2);
+                ___CxxCallUnwindDelDtor((delegate*<void*, void>)(&FreeObject), ptr2);
             }
         }
         return (AcRxObject*)result;
     }
 
-    internal static AcRxObject* gha()
+    internal static AcRxObject* CreateMapsContainer()
     {
-        void* ptr = gnz(952ul);
+        void* ptr = AllocateObject(952ul);
         MapsContainer* result = null;
         MapsContainer* ptr2 = (MapsContainer*)ptr;
         bool flag = false;
         try
         {
-            result = (MapsContainer*)eyh((MapsContainer*)ptr, 0L);
+            result = (MapsContainer*)ConstructMapsContainer((MapsContainer*)ptr, 0L);
             flag = true;
         }
         finally
         {
             if (!flag)
             {
-                ___CxxCallUnwindDelDtor((delegate*<void*, void>)(&egm), ptr2);
+                ___CxxCallUnwindDelDtor((delegate*<void*, void>)(&FreeObject), ptr2);
             }
         }
         return (AcRxObject*)result;
     }
 
-    internal static AcRxObject* ghe()
+    internal static AcRxObject* CreateMapsDbArchive()
     {
-        void* ptr = gnz(104ul);
+        void* ptr = AllocateObject(104ul);
         MapsDbArchive* result = null;
         MapsDbArchive* ptr2 = (MapsDbArchive*)ptr;
         bool flag = false;
         try
         {
-            result = (MapsDbArchive*)eoj((MapsDbArchive*)ptr, 0L);
+            result = (MapsDbArchive*)ConstructMapsDbArchive((MapsDbArchive*)ptr, 0L);
             flag = true;
         }
         finally
         {
             if (!flag)
             {
-                ___CxxCallUnwindDelDtor((delegate*<void*, void>)(&egm), ptr2);
+                ___CxxCallUnwindDelDtor((delegate*<void*, void>)(&FreeObject), ptr2);
             }
         }
         return (AcRxObject*)result;
     }
 
-    internal static AcRxObject* ghi()
+    internal static AcRxObject* CreateMapDesignObj()
     {
-        void* ptr = gnz(1280ul);
+        void* ptr = AllocateObject(1280ul);
         MapDesignObj* result = null;
         MapDesignObj* ptr2 = (MapDesignObj*)ptr;
         bool flag = false;
         try
         {
-            result = (MapDesignObj*)frb((MapDesignObj*)ptr);
+            result = (MapDesignObj*)ConstructMapDesignObj((MapDesignObj*)ptr);
             flag = true;
         }
         finally
         {
             if (!flag)
             {
-                ___CxxCallUnwindDelDtor((delegate*<void*, void>)(&egm), ptr2);
+                ___CxxCallUnwindDelDtor((delegate*<void*, void>)(&FreeObject), ptr2);
             }
         }
         return (AcRxObject*)result;
     }
 
-    internal static AcRxObject* ghm()
+    internal static AcRxObject* CreateCalvezaMapWrapper()
     {
-        void* ptr = gnz(1592ul);
+        void* ptr = AllocateObject(1592ul);
         CALVEZAMapWrapper* result = null;
         CALVEZAMapWrapper* ptr2 = (CALVEZAMapWrapper*)ptr;
         bool flag = false;
         try
         {
-            result = fui((CALVEZAMapWrapper*)ptr);
+            result = ConstructCalvezaMapWrapper((CALVEZAMapWrapper*)ptr);
             flag = true;
         }
         finally
         {
             if (!flag)
             {
-                ___CxxCallUnwindDelDtor((delegate*<void*, void>)(&egm), ptr2);
+                ___CxxCallUnwindDelDtor((delegate*<void*, void>)(&FreeObject), ptr2);
             }
         }
         return (AcRxObject*)result;
@@ -1307,20 +1307,20 @@ internal unsafe partial class Module1
         int result = 0;
         if (item != null)
         {
-            result = hhl(item, checkcLine);
+            result = ItemIsFlex(item, checkcLine);
         }
         return result;
     }
 
-    internal static Acad.ErrorStatus ghz(AcDbViewportTable** pObj, AcDbObjectId id, AcDb.OpenMode mode, [MarshalAs(UnmanagedType.U1)] bool openErased)
+    internal static Acad.ErrorStatus OpenViewportTable(AcDbViewportTable** pObj, AcDbObjectId id, AcDb.OpenMode mode, [MarshalAs(UnmanagedType.U1)] bool openErased)
     {
         // The open goes through the generic object-open call with the viewport table's class
         // descriptor; openErased controls whether erased tables can be opened.
-        return acdbOpenObject((AcDbObject**)pObj, id, mode, openErased, hpo());
+        return acdbOpenObject((AcDbObject**)pObj, id, mode, openErased, ViewportTableClass());
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static bool gia()
+    internal static bool IsInDllMain()
     {
         int num;
         // All-ones means the native DllMain reason was never set, so the module was not entered
@@ -1337,7 +1337,7 @@ internal unsafe partial class Module1
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static bool gib()
+    internal static bool IsInProcessAttach()
     {
         int num;
         // Reason 1 is process attach.
@@ -1353,7 +1353,7 @@ internal unsafe partial class Module1
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static bool gic()
+    internal static bool IsInProcessDetach()
     {
         int num;
         // Reason 0 is process detach.
@@ -1369,7 +1369,7 @@ internal unsafe partial class Module1
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static bool gid()
+    internal static bool IsSafeForManagedCode()
     {
         int num;
         if (__native_dllmain_reason == uint.MaxValue)
@@ -1398,22 +1398,22 @@ internal unsafe partial class Module1
         return (byte)num2 != 0;
     }
 
-    internal static void gie(Exception innerException, Exception nestedException)
+    internal static void ThrowNestedModuleLoadException(Exception innerException, Exception nestedException)
     {
         throw new CrtImplementationDetails.ModuleLoadExceptionHandlerException("A nested exception occurred after the primary exception that caused the C++ module to fail to load.\n", innerException, nestedException);
     }
 
-    internal static void gif(string errorMessage)
+    internal static void ThrowModuleLoadException(string errorMessage)
     {
         throw new CrtImplementationDetails.ModuleLoadException(errorMessage);
     }
 
-    internal static void gif(string errorMessage, Exception innerException)
+    internal static void ThrowModuleLoadException(string errorMessage, Exception innerException)
     {
         throw new CrtImplementationDetails.ModuleLoadException(errorMessage, innerException);
     }
 
-    internal static void gig(EventHandler handler)
+    internal static void RegisterModuleUninitializer(EventHandler handler)
     {
         CrtImplementationDetails.ModuleUninitializer._ModuleUninitializer.AddHandler(handler);
     }
@@ -1428,12 +1428,12 @@ internal unsafe partial class Module1
 
     [System.Security.SecuritySafeCritical]
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static bool gin()
+    internal static bool NeedsInitialization()
     {
         int num;
         // The && binds tighter than ||, so the startup-state check applies only to the second
         // branch; the first branch alone is enough to return true.
-        if ((gil() && !dwg) || (gim() && !dwj) && (int)__native_startup_state == 0)
+        if ((HasPerProcessInitialization() && !perProcessInitialized) || (HasNativeInitialization() && !nativeInitialized) && (int)__native_startup_state == 0)
         {
             num = 1;
         }
@@ -1445,9 +1445,9 @@ internal unsafe partial class Module1
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static bool gio()
+    internal static bool IsDefaultDomainInitialized()
     {
-        return dwi;
+        return defaultDomainInitialized;
     }
 
     internal static void giq()
@@ -1486,45 +1486,45 @@ internal unsafe partial class Module1
     }
 
     [System.Security.SecurityCritical]
-    internal static unsafe void giy(CrtImplementationDetails.LanguageSupport* support)
+    internal static unsafe void InitializeDefaultAppDomain(CrtImplementationDetails.LanguageSupport* support)
     {
         // The message passed in is what a load failure reports for this stage, so each stage names
         // its own step.
-        gjo((NativeLoadState*)support, "The C++ module failed to load while attempting to initialize the default appdomain.\n");
-        gip();
+        SetLoadFailureMessage((NativeLoadState*)support, "The C++ module failed to load while attempting to initialize the default appdomain.\n");
+        InitializeDefaultAppDomainCore();
     }
 
     [System.Security.SecurityCritical]
     [DebuggerStepThrough]
-    internal static unsafe void gjc(CrtImplementationDetails.LanguageSupport* support)
+    internal static unsafe void RegisterUnloadEvents(CrtImplementationDetails.LanguageSupport* support)
     {
-        gjo((NativeLoadState*)support, "The C++ module failed to load during registration for the unload events.\n");
+        SetLoadFailureMessage((NativeLoadState*)support, "The C++ module failed to load during registration for the unload events.\n");
         // The handler is registered for unload so native teardown runs when the domain goes away.
-        gig(gjh);
+        RegisterModuleUninitializer(OnModuleUnload);
     }
 
     [System.Security.SecurityCritical]
-    internal static void gje()
+    internal static void RunAppExitCallbacks()
     {
         _app_exit_callback();
     }
 
     [System.Security.SecurityCritical]
-    internal static unsafe int gjf(void* pmcookie)
+    internal static unsafe int UninitializeModule(void* pmcookie)
     {
         // The exit callbacks run before the flags are cleared, so teardown code still sees the
         // module as initialised.
         _exit_callback();
-        dwg = false;
+        perProcessInitialized = false;
         // C runtime cleanup and the startup state reset happen only when this module did the
         // native startup; otherwise shared runtime state is left alone.
-        if (dws)
+        if (nativeStartupDone)
         {
             _cexit();
             __native_startup_state = (__enative_startup_state)0;
-            dws = false;
+            nativeStartupDone = false;
         }
-        dwj = false;
+        nativeInitialized = false;
         return 0;
     }
 }

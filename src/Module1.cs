@@ -971,7 +971,7 @@ internal partial class Module1
     internal static unsafe Acad.ErrorStatus GetTransformedCopy(MapsContainer* a, AcGeMatrix3d* xform, AcDbEntity** ent)
     {
         AssertReadEnabled((AcDbObject*)a);
-        return fub((MapsWrapper*)a, xform, ent);
+        return WrapperTransformedCopy((MapsWrapper*)a, xform, ent);
     }
 
     internal static unsafe int ReadContainerFields(MapsContainer* a, AcDbDwgFiler* pfiler)
@@ -1462,7 +1462,7 @@ internal partial class Module1
     internal static unsafe Acad.ErrorStatus ReadContainerDxf(MapsContainer* a, AcDbDxfFiler* pfiler)
     {
         AssertWriteEnabled((AcDbObject*)a, 1, 1);
-        return ftv((MapsWrapper*)a, pfiler);
+        return WrapperDxfInFields((MapsWrapper*)a, pfiler);
     }
 
     internal static unsafe void IgnorePointer(void* p)

@@ -93,7 +93,7 @@ internal unsafe partial class Module1
     internal static readonly AcRxClass* viewportRecordClass = newAcRxClass("AcDbViewportTableRecord", "AcDbSymbolTableRecord", null);
     internal static readonly AcRxClass* viewportClass = newAcRxClass("AcDbViewport", "AcDbEntity", null);
     internal static readonly AcRxClass* layoutClass = newAcRxClass("AcDbLayout", "AcDbObject", null);
-    internal static readonly AcDbSymbolUtilities.Services* symbolUtilities = (AcDbSymbolUtilities.Services*)gnz((ulong)sizeof(AcDbSymbolUtilities.Services));
+    internal static readonly AcDbSymbolUtilities.Services* symbolUtilities = (AcDbSymbolUtilities.Services*)AllocateObject((ulong)sizeof(AcDbSymbolUtilities.Services));
     internal static AcDbDatabase* workingDatabase;
 
     internal static AcRxClass* BlockTableRecordClass()
@@ -131,7 +131,7 @@ internal unsafe partial class Module1
         return layoutClass;
     }
 
-    internal static AcRxClass* hpo()
+    internal static AcRxClass* ViewportTableClass()
     {
         return viewportTableClass;
     }
@@ -148,7 +148,7 @@ internal unsafe partial class Module1
         {
             return (AcRxClass*)known;
         }
-        AcRxClass* cls = (AcRxClass*)gnz((ulong)sizeof(AcRxClass));
+        AcRxClass* cls = (AcRxClass*)AllocateObject((ulong)sizeof(AcRxClass));
         cls->parent = parentName == null ? null : acrxFindClass(parentName);
         cls->create = create;
         classDictionary[name] = (IntPtr)cls;
@@ -178,12 +178,12 @@ internal unsafe partial class Module1
         return false;
     }
 
-    internal static void* gnz(ulong size)
+    internal static void* AllocateObject(ulong size)
     {
         return NativeMemory.AllocZeroed((nuint)size);
     }
 
-    internal static void egm(void* p)
+    internal static void FreeObject(void* p)
     {
         NativeMemory.Free(p);
     }
@@ -204,7 +204,7 @@ internal unsafe partial class Module1
         return ent;
     }
 
-    internal static void gtq(AcDbObject* obj)
+    internal static void DestroyObject(AcDbObject* obj)
     {
         if (obj->stub != null)
         {
@@ -267,7 +267,7 @@ internal unsafe partial class Module1
     // Gives the object an id and a handle in the database.
     internal static AcDbObjectId AddToDatabase(AcDbDatabase* db, AcDbObject* obj)
     {
-        AcDbStub* stub = (AcDbStub*)gnz((ulong)sizeof(AcDbStub));
+        AcDbStub* stub = (AcDbStub*)AllocateObject((ulong)sizeof(AcDbStub));
         stub->obj = obj;
         stub->handle = ++db->nextHandle;
         obj->stub = stub;
@@ -277,7 +277,7 @@ internal unsafe partial class Module1
 
     internal static AcDbObjectId AddNewObject(AcDbDatabase* db, AcRxClass* cls, int size)
     {
-        AcDbObject* obj = (AcDbObject*)gnz((ulong)size);
+        AcDbObject* obj = (AcDbObject*)AllocateObject((ulong)size);
         ConstructObject(obj, cls);
         CloseObject(obj);
         return AddToDatabase(db, obj);
@@ -304,7 +304,7 @@ internal unsafe partial class Module1
     // A new drawing: its tables and the standard records, each with an id.
     internal static AcDbDatabase* CreateDatabase()
     {
-        AcDbDatabase* db = (AcDbDatabase*)gnz((ulong)sizeof(AcDbDatabase));
+        AcDbDatabase* db = (AcDbDatabase*)AllocateObject((ulong)sizeof(AcDbDatabase));
         db->blockTable = AddNewObject(db, symbolTableClass, sizeof(AcDbSymbolTable));
         db->layerTable = AddNewObject(db, symbolTableClass, sizeof(AcDbSymbolTable));
         db->linetypeTable = AddNewObject(db, linetypeTableClass, sizeof(AcDbLinetypeTable));
@@ -353,7 +353,7 @@ internal unsafe partial class Module1
         return acdbOpenObject((AcDbObject**)pTable, db->linetypeTable, mode, false, linetypeTableClass);
     }
 
-    internal static Acad.ErrorStatus gmw(AcDbDatabase* db, AcDbViewportTable** pTable, AcDb.OpenMode mode)
+    internal static Acad.ErrorStatus GetViewportTable(AcDbDatabase* db, AcDbViewportTable** pTable, AcDb.OpenMode mode)
     {
         return acdbOpenObject((AcDbObject**)pTable, db->viewportTable, mode, false, viewportTableClass);
     }
@@ -398,7 +398,7 @@ internal unsafe partial class Module1
         AcGiTextStyleData* data = style->parameter.shared.data;
         if (data == null || data->references > 1)
         {
-            AcGiTextStyleData* copy = (AcGiTextStyleData*)gnz((ulong)sizeof(AcGiTextStyleData));
+            AcGiTextStyleData* copy = (AcGiTextStyleData*)AllocateObject((ulong)sizeof(AcGiTextStyleData));
             if (data != null)
             {
                 *copy = *data;
@@ -425,13 +425,13 @@ internal unsafe partial class Module1
         return Acad.ErrorStatus.eOk;
     }
 
-    internal static void hpk(AcGiParameter* target, AcGiParameter* source)
+    internal static void AssignParameter(AcGiParameter* target, AcGiParameter* source)
     {
         if (target->shared.data == source->shared.data)
         {
             return;
         }
-        hpm(&target->shared);
+        ReleaseCopyOnWrite(&target->shared);
         target->shared.data = source->shared.data;
         if (target->shared.data != null)
         {
@@ -439,7 +439,7 @@ internal unsafe partial class Module1
         }
     }
 
-    internal static void hpm(AcRxCopyOnWriteObject* obj)
+    internal static void ReleaseCopyOnWrite(AcRxCopyOnWriteObject* obj)
     {
         if (obj->data != null && --obj->data->references == 0)
         {
@@ -496,7 +496,7 @@ internal unsafe partial class Module1
         a->buffer[a->logicalLength++] = value;
     }
 
-    internal static int fyy(ObjectIdArray* ids, AcDbObjectId* value, int start)
+    internal static int FindObjectId(ObjectIdArray* ids, AcDbObjectId* value, int start)
     {
         for (int i = start; i < ids->logicalLength; i++)
         {
@@ -508,7 +508,7 @@ internal unsafe partial class Module1
         return -1;
     }
 
-    internal static void gho(NativeArray* array)
+    internal static void DestroyNativeArray(NativeArray* array)
     {
         FreePointerArrayBuffer(array, array->buffer, (ulong)array->physicalLength);
         array->buffer = null;
@@ -595,7 +595,7 @@ internal unsafe partial class Module1
         return es;
     }
 
-    internal static Acad.ErrorStatus hlw(AcDbEntity* ent, AcDbDxfFiler* filer)
+    internal static Acad.ErrorStatus EntityDxfOutFields(AcDbEntity* ent, AcDbDxfFiler* filer)
     {
         ObjectDxfOutFields((AcDbObject*)ent, filer);
         long color = ent->color.value;
@@ -608,7 +608,7 @@ internal unsafe partial class Module1
         return Acad.ErrorStatus.eOk;
     }
 
-    internal static Acad.ErrorStatus hlx(AcDbEntity* ent, AcDbDxfFiler* filer)
+    internal static Acad.ErrorStatus EntityDxfInFields(AcDbEntity* ent, AcDbDxfFiler* filer)
     {
         long color;
         AcDbEntity read = *ent;
@@ -650,13 +650,13 @@ internal unsafe partial class Module1
         return Acad.ErrorStatus.eOk;
     }
 
-    internal static int hlt(AcDbObject* obj, AcGiWorldDraw* mode)
+    internal static int EntityWorldDraw(AcDbObject* obj, AcGiWorldDraw* mode)
     {
         DrawPolyline(&mode->draw, 1, &((AcDbEntity*)obj)->position);
         return 1;
     }
 
-    internal static Acad.ErrorStatus hls(AcDbEntity* ent, AcDbExtents* extents)
+    internal static Acad.ErrorStatus EntityGeomExtents(AcDbEntity* ent, AcDbExtents* extents)
     {
         extents->min = ent->position;
         extents->max = ent->position;
@@ -664,7 +664,7 @@ internal unsafe partial class Module1
     }
 
     // A new object of the entity's class, with its properties and its position transformed.
-    internal static Acad.ErrorStatus hlr(AcDbEntity* ent, AcGeMatrix3d* xform, AcDbEntity** copy)
+    internal static Acad.ErrorStatus EntityTransformedCopy(AcDbEntity* ent, AcGeMatrix3d* xform, AcDbEntity** copy)
     {
         AcRxClass* cls = ent->obj.rx.isA;
         if (cls == null || cls->create == null)
@@ -684,13 +684,13 @@ internal unsafe partial class Module1
         return Acad.ErrorStatus.eOk;
     }
 
-    internal static Acad.ErrorStatus hlq(AcDbEntity* ent, Point3dArray* gripPoints, IndexList* osnapModes, IndexList* geomIds)
+    internal static Acad.ErrorStatus EntityGripPoints(AcDbEntity* ent, Point3dArray* gripPoints, IndexList* osnapModes, IndexList* geomIds)
     {
         AppendPoint(gripPoints, &ent->position);
         return Acad.ErrorStatus.eOk;
     }
 
-    internal static Acad.ErrorStatus hlp(AcDbEntity* ent, IndexList* indices, AcGeVector3d* offset)
+    internal static Acad.ErrorStatus EntityMoveGripPoints(AcDbEntity* ent, IndexList* indices, AcGeVector3d* offset)
     {
         AssertWriteEnabled((AcDbObject*)ent, 1, 1);
         for (int i = 0; i < indices->logicalLength; i++)
@@ -705,7 +705,7 @@ internal unsafe partial class Module1
         return Acad.ErrorStatus.eOk;
     }
 
-    internal static Acad.ErrorStatus hiz(AcDbEntity* ent, AcDbEntity* other, AcDb.Intersect intType, Point3dArray* points, int thisGsMarker, int otherGsMarker)
+    internal static Acad.ErrorStatus EntityIntersectWith(AcDbEntity* ent, AcDbEntity* other, AcDb.Intersect intType, Point3dArray* points, int thisGsMarker, int otherGsMarker)
     {
         if (ent->position.x == other->position.x && ent->position.y == other->position.y && ent->position.z == other->position.z)
         {
@@ -714,12 +714,12 @@ internal unsafe partial class Module1
         return Acad.ErrorStatus.eOk;
     }
 
-    internal static void hjc(AcDbEntity* ent, int modified)
+    internal static void RecordGraphicsModified(AcDbEntity* ent, int modified)
     {
         ent->graphicsModified = modified;
     }
 
-    internal static uint hmm(AcDbObject* obj, AcGiDrawableTraits* traits)
+    internal static uint EntitySetTraits(AcDbObject* obj, AcGiDrawableTraits* traits)
     {
         AcDbEntity* ent = (AcDbEntity*)obj;
         traits->color = ent->color;

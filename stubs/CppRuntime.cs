@@ -103,7 +103,7 @@ internal unsafe partial class Module1
     internal static uint __native_dllmain_reason = uint.MaxValue;
     internal static __enative_startup_state __native_startup_state;
     internal static CrtImplementationDetails.Progress.State dvr, dvw, dvz, dwh;
-    internal static bool dvt, dwg, dwi, dwj, dws;
+    internal static bool dvt, perProcessInitialized, defaultDomainInitialized, nativeInitialized, nativeStartupDone;
     internal static int dwc, dwe;
 
     // Registered exit callbacks, per kind.
@@ -136,36 +136,36 @@ internal unsafe partial class Module1
     }
 
     // The module has per-process initialisation.
-    internal static bool gil()
+    internal static bool HasPerProcessInitialization()
     {
         return true;
     }
 
     // The module has native initialisation.
-    internal static bool gim()
+    internal static bool HasNativeInitialization()
     {
         return true;
     }
 
     // Default-domain initialisation.
-    internal static void gip()
+    internal static void InitializeDefaultAppDomainCore()
     {
-        if (gim() && __native_startup_state == __enative_startup_state.__uninitialized)
+        if (HasNativeInitialization() && __native_startup_state == __enative_startup_state.__uninitialized)
         {
             __native_startup_state = __enative_startup_state.__initializing;
             __native_startup_state = __enative_startup_state.__initialized;
-            dws = true;
-            dwj = true;
+            nativeStartupDone = true;
+            nativeInitialized = true;
         }
-        if (gil())
+        if (HasPerProcessInitialization())
         {
-            dwg = true;
+            perProcessInitialized = true;
         }
-        dwi = true;
+        defaultDomainInitialized = true;
     }
 
     // Records the message a failure of the current load stage reports.
-    internal static void gjo(NativeLoadState* state, string message)
+    internal static void SetLoadFailureMessage(NativeLoadState* state, string message)
     {
         if (state->failureMessage != null)
         {
@@ -175,12 +175,12 @@ internal unsafe partial class Module1
     }
 
     // Unload handler: runs the module's teardown.
-    internal static void gjh(object sender, EventArgs e)
+    internal static void OnModuleUnload(object sender, EventArgs e)
     {
-        gjf(null);
+        UninitializeModule(null);
     }
 
-    // Kept for the process lifetime: gjo stores the stage message in it.
+    // Kept for the process lifetime: SetLoadFailureMessage stores the stage message in it.
     internal static CrtImplementationDetails.LanguageSupport* languageSupport;
 
     [System.Runtime.CompilerServices.ModuleInitializer]
@@ -189,12 +189,12 @@ internal unsafe partial class Module1
         languageSupport = (CrtImplementationDetails.LanguageSupport*)NativeMemory.AllocZeroed((nuint)sizeof(CrtImplementationDetails.LanguageSupport));
         try
         {
-            giy(languageSupport);
-            gjc(languageSupport);
+            InitializeDefaultAppDomain(languageSupport);
+            RegisterUnloadEvents(languageSupport);
         }
         catch (Exception ex) when (ex is not CrtImplementationDetails.ModuleLoadException)
         {
-            gif(new string(languageSupport->state.failureMessage), ex);
+            ThrowModuleLoadException(new string(languageSupport->state.failureMessage), ex);
         }
     }
 }

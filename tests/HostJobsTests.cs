@@ -24,14 +24,14 @@ public unsafe class HostJobsTests
         AcDbStub s1 = default, s2 = default;
         AcDbObjectId a, b;
         Assert.True(Module1.IsObjectIdNull(Module1.InitObjectId(&a)));
-        Module1.eao(&a, &s1);
+        Module1.InitObjectId(&a, &s1);
         Assert.True(!Module1.IsObjectIdNull(&a) && Module1.GetObjectIdStub(&a) == &s1);
         Module1.AssignObjectId(&b, &a);
         Assert.True(Module1.ObjectIdsEqual(&a, &b) && !Module1.ObjectIdsDiffer(&a, &b));
-        Module1.eao(&b, &s2);
+        Module1.InitObjectId(&b, &s2);
         Assert.True(!Module1.ObjectIdsEqual(&a, &b) && Module1.ObjectIdsDiffer(&a, &b));
         AcDbHardPointerId h;
-        Assert.True(Module1.fqc(&h, &a)->stub == &s1 && Module1.egh(&h)->stub == null);
+        Assert.True(Module1.InitHardPointerId(&h, &a)->stub == &s1 && Module1.InitHardPointerId(&h)->stub == null);
         AcDbHandle x, y;
         ulong v = 0x500000007;
         Assert.Equal(v, *Module1.HandleAsUInt64(Module1.AssignHandle(&x, v)));
@@ -48,8 +48,8 @@ public unsafe class HostJobsTests
         NativeArray ap = new() { buffer = (void**)b };
         IndexList ai = new() { buffer = (int*)b };
         ObjectIdArray ad = new() { buffer = (AcDbObjectId*)b };
-        Assert.True(Module1.GetPointAt(&a3, 2) == b + 48 && Module1.fzu(&a2, 2) == b + 32);
-        Assert.True(Module1.fpy(&ap, 2) == b + 16 && Module1.PointerAt(&ap, 2) == b + 16);
+        Assert.True(Module1.GetPointAt(&a3, 2) == b + 48 && Module1.GetPoint2dAt(&a2, 2) == b + 32);
+        Assert.True(Module1.GetPointer(&ap, 2) == b + 16 && Module1.PointerAt(&ap, 2) == b + 16);
         Assert.True(Module1.IndexAt(&ai, 2) == b + 8 && Module1.ObjectIdAt(&ad, 2) == b + 16);
     }
 
@@ -68,7 +68,7 @@ public unsafe class HostJobsTests
         foreach (bool m in new[] { false, true })
         {
             Module1.CopyPoints((AcGePoint3d*)d, 2, (AcGePoint3d*)s, 2, false, m); Check(3);
-            Module1.fzy((AcGePoint2d*)d, 2, (AcGePoint2d*)s, 2, false, m); Check(2);
+            Module1.CopyPoints2d((AcGePoint2d*)d, 2, (AcGePoint2d*)s, 2, false, m); Check(2);
             Module1.CopyObjectIds((AcDbObjectId*)d, 2, (AcDbObjectId*)s, 2, false, m); Check(1);
             Module1.CopyPointers((void**)d, 2, (void**)s, 2, false, m); Check(1);
             Module1.CopyGripData((AcDbGripData**)d, 2, (AcDbGripData**)s, 2, false, m); Check(1);
@@ -98,7 +98,7 @@ public unsafe class HostJobsTests
         Assert.True(Module1.FreePoint3dArrayBuffer(null, (AcGePoint3d*)Module1.@new(24), 1));
         Assert.True(Module1.FreePoint3dArrayBuffer(null, null, 0) && Module1.FreeObjectIdArrayBuffer(null, null, 0));
         Assert.True(Module1.FreePointerArrayBuffer(null, null, 0) && Module1.FreeIndexListBuffer(null, null, 0));
-        Assert.True(Module1.FreeGripBuffer(null, null, 0) && Module1.gac(null, null, 0));
+        Assert.True(Module1.FreeGripBuffer(null, null, 0) && Module1.FreePoint2dArrayBuffer(null, null, 0));
     }
 
     [Fact]
@@ -108,10 +108,10 @@ public unsafe class HostJobsTests
         var ids = stackalloc AcDbObjectId[] { new() { stub = &s1 }, new() { stub = &s2 } };
         ObjectIdArray arr = new() { buffer = ids, physicalLength = 2, logicalLength = 2 };
         AcDbObjectId other = new() { stub = &s3 };
-        Assert.True(Module1.fyx(&arr, ids + 1, 1));
-        Assert.False(Module1.fyx(&arr, ids, 1) || Module1.fyx(&arr, &other, 0));
+        Assert.True(Module1.ContainsObjectId(&arr, ids + 1, 1));
+        Assert.False(Module1.ContainsObjectId(&arr, ids, 1) || Module1.ContainsObjectId(&arr, &other, 0));
         Assert.True(Module1.ResetObjectIdArray(&arr) == &arr && arr.logicalLength == 0);
-        Assert.False(Module1.fyx(&arr, ids, 0));
+        Assert.False(Module1.ContainsObjectId(&arr, ids, 0));
     }
 
     [Fact]
@@ -136,10 +136,10 @@ public unsafe class HostJobsTests
         id = Module1.FindRecord(db->layerTable, "0");
         Is(Module1.OpenLayerTableRecord(&l, id, w, false), l, id);
         Is(Module1.OpenLayout(&lo, db->modelLayout, w, false), lo, db->modelLayout);
-        Is(Module1.ghz(&vt, db->viewportTable, w, false), vt, db->viewportTable);
+        Is(Module1.OpenViewportTable(&vt, db->viewportTable, w, false), vt, db->viewportTable);
         Is(Module1.OpenLinetypeTable(db, &lt, w), lt, db->linetypeTable);
         db->viewportTable.stub->obj->openedFor = 0;
-        Is(Module1.fpl(db, &vt, w), vt, db->viewportTable);
+        Is(Module1.OpenViewportTable(db, &vt, w), vt, db->viewportTable);
     }
 
     [Fact]
@@ -211,7 +211,7 @@ public unsafe class HostJobsTests
         a->layerId = Module1.FindRecord(db->layerTable, "0");
         a->linetypeId = Module1.FindRecord(db->linetypeTable, "Continuous");
         AcDbDxfFiler f = default;
-        Ok(Module1.ftw((MapsWrapper*)a, &f));
+        Ok(Module1.WrapperDxfOutFields((MapsWrapper*)a, &f));
         var b = New(MC, 0);
         Ok(Module1.ReadContainerDxf((MapsContainer*)b, &f));
         Assert.True(b->color.value == 5 && b->layerId.stub == a->layerId.stub && b->linetypeId.stub == a->linetypeId.stub);
@@ -236,7 +236,7 @@ public unsafe class HostJobsTests
         var a = New(MC, 4);
         a->color.value = 5;
         AcDbDxfFiler f = default;
-        Module1.ftw((MapsWrapper*)a, &f);
+        Module1.WrapperDxfOutFields((MapsWrapper*)a, &f);
         f.position = 12; // past the handle item
         var b = New(MC, 0);
         Assert.Equal(Es.eBadDxfSequence, Module1.ReadContainerDxf((MapsContainer*)b, &f));
@@ -249,11 +249,11 @@ public unsafe class HostJobsTests
         var d = New("MapDesignObj", 4);
         d->color.value = 3;
         AcDbDwgFiler f1 = default, f2 = default;
-        Ok(Module1.frn((MapDesignObj*)d, &f1));
+        Ok(Module1.MapDesignObjDwgOutFields((MapDesignObj*)d, &f1));
         var c = New("CALVEZAMapWrapper", 0);
-        Ok(Module1.fus((CALVEZAMapWrapper*)c, &f1));
+        Ok(Module1.CalvezaMapWrapperDwgInFields((CALVEZAMapWrapper*)c, &f1));
         Assert.True(c->color.value == 3 && c->position.x == 4);
-        Ok(Module1.fut((CALVEZAMapWrapper*)c, &f2));
+        Ok(Module1.CalvezaMapWrapperDwgOutFields((CALVEZAMapWrapper*)c, &f2));
         Assert.True(new ReadOnlySpan<byte>(f1.data, f1.length).SequenceEqual(new ReadOnlySpan<byte>(f2.data, f2.length)));
     }
 
@@ -290,15 +290,15 @@ public unsafe class HostJobsTests
         var w = (MapsWrapper*)a;
         Point3dArray g = default;
         IndexList o = default, gi = default;
-        Ok(Module1.fuc(w, &g, &o, &gi));
+        Ok(Module1.WrapperGripPoints(w, &g, &o, &gi));
         Assert.True(g.logicalLength == 1 && g.buffer[0].Equals(a->position));
         int idx = 1;
         IndexList l = new() { buffer = &idx, physicalLength = 1, logicalLength = 1 };
         AcGeVector3d off = new() { x = 5 };
-        Module1.fud(w, &l, &off);
+        Module1.WrapperMoveGripPoints(w, &l, &off);
         Assert.Equal(1, a->position.x);
         idx = 0;
-        Ok(Module1.fud(w, &l, &off));
+        Ok(Module1.WrapperMoveGripPoints(w, &l, &off));
         Assert.Equal(6, a->position.x);
     }
 
@@ -312,14 +312,14 @@ public unsafe class HostJobsTests
         a->linetypeId = Module1.FindRecord(db->linetypeTable, "ByLayer");
         var w = (MapsWrapper*)a;
         AcDbExtents ext;
-        Ok(Module1.fua(w, &ext));
+        Ok(Module1.WrapperGeomExtents(w, &ext));
         Assert.True(ext.min.Equals(a->position) && ext.max.Equals(a->position));
         AcGiWorldDraw wd = default;
-        Module1.ftz(w, &wd);
+        Module1.WrapperWorldDraw(w, &wd);
         Assert.True(wd.draw.polylineSizes.logicalLength == 1 && wd.draw.polylineSizes.buffer[0] == 1);
         Assert.Equal(a->position, wd.draw.vertices.buffer[0]);
         AcGiDrawableTraits t = default;
-        Module1.fts(w, &t);
+        Module1.WrapperSetTraits(w, &t);
         Assert.True(t.color.value == 2 && t.layerId.stub == a->layerId.stub && t.linetypeId.stub == a->linetypeId.stub);
     }
 
@@ -328,9 +328,9 @@ public unsafe class HostJobsTests
     {
         var d = (MapDesignObj*)New("MapDesignObj");
         Point3dArray p = default;
-        Ok(Module1.fsc(d, New(MC), AcDb.Intersect.kOnBothOperands, &p, 0, 0));
+        Ok(Module1.MapDesignObjIntersectWith(d, New(MC), AcDb.Intersect.kOnBothOperands, &p, 0, 0));
         Assert.Equal(1, p.logicalLength);
-        Module1.fsc(d, New(MC, 9), AcDb.Intersect.kOnBothOperands, &p, 0, 0);
+        Module1.MapDesignObjIntersectWith(d, New(MC, 9), AcDb.Intersect.kOnBothOperands, &p, 0, 0);
         Assert.Equal(1, p.logicalLength);
     }
 }

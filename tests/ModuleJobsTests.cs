@@ -15,7 +15,7 @@ public unsafe class ModuleJobsTests
 
     static Annotation* Annot(int n)
     {
-        Annotation* a = (Annotation*)Module1.gda();
+        Annotation* a = (Annotation*)Module1.CreateItemNum();
         for (int i = 1; i <= n; i++)
         {
             ((Pos*)Module1.ListAdd(&a->positions, 32))->position.x = i;
@@ -30,18 +30,18 @@ public unsafe class ModuleJobsTests
         MapDesignObj* m = (MapDesignObj*)Module1.acrxCreateObject("MapDesignObj");
         Point3DHolder h = default;
         foreach (Point3D p in points) *(Point3D*)Module1.ListAdd(&h, 24) = p;
-        Module1.fru(m, &h);
+        Module1.AddNodes(m, &h);
         return m;
     }
 
-    static MapsContainer* Container(ItemStruct* item) => Module1.eyh((MapsContainer*)Module1.gnz(952), (long)item);
+    static MapsContainer* Container(ItemStruct* item) => Module1.ConstructMapsContainer((MapsContainer*)Module1.AllocateObject(952), (long)item);
 
     [Fact]
     public void FactoriesConstructAndTypeIdsDiffer()
     {
-        foreach (Storable* p in new[] { Module1.gcp(), Module1.gcs(), Module1.gcv(), Module1.gcy(), Module1.gda(), Module1.gdd(), Module1.gdk(), Module1.gdn(), Module1.gdr(), Module1.gdu(), Module1.gdy(), Module1.gfa(), Module1.gfk() })
+        foreach (Storable* p in new[] { Module1.CreateAnnotAlignType(), Module1.CreateAnnotationViewType(), Module1.CreateAnnotMod(), Module1.CreateAnnotation(), Module1.CreateItemNum(), Module1.CreateElevations(), Module1.CreateAliasTexts(), Module1.CreateDuctSets(), Module1.CreateDimension(), Module1.CreateCustomObjText(), Module1.CreateDuctSizes(), Module1.CreateMapsCadInfo(), Module1.CreateMapsXtraInfo() })
             Assert.Equal(new byte[32], new Span<byte>(p, 32).ToArray());
-        int[] ids = { Module1.GetAnnotationTypeId(null), Module1.GetAliasTextsTypeId(null), Module1.GetDimensionTypeId(null), Module1.GetDuctSetsTypeId(null), Module1.GetDuctSizesTypeId(null), Module1.GetElevationsTypeId(null), Module1.fqm(null), Module1.fqz(null) };
+        int[] ids = { Module1.GetAnnotationTypeId(null), Module1.GetAliasTextsTypeId(null), Module1.GetDimensionTypeId(null), Module1.GetDuctSetsTypeId(null), Module1.GetDuctSizesTypeId(null), Module1.GetElevationsTypeId(null), Module1.GetMapsCadInfoTypeId(null), Module1.GetItemNumTypeId(null) };
         Assert.Equal(ids.Length, new HashSet<int>(ids).Count);
     }
 
@@ -51,13 +51,13 @@ public unsafe class ModuleJobsTests
         Annotation* src = Annot(2);
         Pos* p = (Pos*)src->positions.list.items;
         Dir* d = (Dir*)src->directions.list.items;
-        AliasTexts* target = (AliasTexts*)Module1.gdk();
-        Assert.True(Module1.gdl(target, (AliasTexts*)src) == target);
+        AliasTexts* target = (AliasTexts*)Module1.CreateAliasTexts();
+        Assert.True(Module1.AssignAliasTexts(target, (AliasTexts*)src) == target);
         foreach (Annotation* c in new[] { Module1.CloneAnnotation(src), Module1.CloneAliasTexts((AliasTexts*)src), Module1.CloneCustomObjText((CustomObjText*)src), (Annotation*)target })
             Assert.True(c->positions.list.count == 2 && (Pos*)c->positions.list.items != p && Module1.PositionsEqual(Module1.GetPositionAt(&c->positions, 1), p + 1) == 1);
         Assert.True(Module1.PositionsEqual(p, p + 1) == 0 && Module1.DirectionsEqual(d, d + 1) == 0);
-        Assert.True(Module1.gdl((AliasTexts*)src, (AliasTexts*)src) == src && (Pos*)src->positions.list.items == p && p[1].position.x == 2);
-        Assert.True(Module1.gdl(null, target) == null);
+        Assert.True(Module1.AssignAliasTexts((AliasTexts*)src, (AliasTexts*)src) == src && (Pos*)src->positions.list.items == p && p[1].position.x == 2);
+        Assert.True(Module1.AssignAliasTexts(null, target) == null);
         long* info = stackalloc long[29];
         info[28] = 42;
         Assert.Equal(42, ((long*)Module1.CloneMapsCadInfo((MapsCadInfo*)info))[28]);
@@ -68,7 +68,7 @@ public unsafe class ModuleJobsTests
     {
         Annotation*[] a = new Annotation*[8];
         for (int i = 0; i < 8; i++) a[i] = Annot(1);
-        void*[] back = { Module1.fqg(a[0], 0), Module1.gdm((AliasTexts*)a[1], 0), Module1.gdt((Dimension*)a[2], 0), Module1.gdp((DuctSets*)a[3], 0), Module1.gea((DuctSizes*)a[4], 0), Module1.gdf((Elevations*)a[5], 0), Module1.gdc((ItemNum*)a[6], 0), Module1.gdx((CustomObjText*)a[7], 0) };
+        void*[] back = { Module1.DeleteAnnotation(a[0], 0), Module1.DeleteAliasTexts((AliasTexts*)a[1], 0), Module1.DeleteDimension((Dimension*)a[2], 0), Module1.DeleteDuctSets((DuctSets*)a[3], 0), Module1.DeleteDuctSizes((DuctSizes*)a[4], 0), Module1.DeleteElevations((Elevations*)a[5], 0), Module1.DeleteItemNum((ItemNum*)a[6], 0), Module1.DeleteCustomObjText((CustomObjText*)a[7], 0) };
         for (int i = 0; i < 8; i++)
         {
             Assert.True(back[i] == a[i] && a[i]->positions.list.items == null && a[i]->directions.list.items == null);
@@ -82,7 +82,7 @@ public unsafe class ModuleJobsTests
         Annotation* a = Annot(1);
         DiskFile df = default;
         Module1.SaveAliasTexts((AliasTexts*)a, &df); Module1.SaveDimension((Dimension*)a, &df);
-        Module1.SaveDuctSets((DuctSets*)a, &df); Module1.fqq((ItemNum*)a, &df);
+        Module1.SaveDuctSets((DuctSets*)a, &df); Module1.SaveItemNum((ItemNum*)a, &df);
         Assert.Equal(4 * 76, df.bytes.count);
         for (int r = 0; r < 4; r++)
         {
@@ -98,9 +98,9 @@ public unsafe class ModuleJobsTests
         byte* b = stackalloc byte[8];
         NativeList l = new NativeList { items = b, count = 3 };
         Assert.True((byte*)Module1.GetIntAt((IntPointerHolder*)&l, 2) == b + 8 && (byte*)Module1.GetPoint3DAt((Point3DHolder*)&l, 2) == b + 48);
-        Assert.True((byte*)Module1.fss((GripArray*)&l, 2) == b + 48 && (byte*)Module1.GetWSizeAt((WSizeHolder*)&l, 2) == b + 16);
+        Assert.True((byte*)Module1.GetGripAt((GripArray*)&l, 2) == b + 48 && (byte*)Module1.GetWSizeAt((WSizeHolder*)&l, 2) == b + 16);
         Assert.True((byte*)Module1.GetLineAt((LineArrayHolder*)&l, 2) == b + 24);
-        Assert.True((byte*)Module1.fpg((ItemHolderT*)&l) == b && (byte*)Module1.GetIntPointer((IntPointerHolder2*)&l) == b);
+        Assert.True((byte*)Module1.GetItemHolderTItems((ItemHolderT*)&l) == b && (byte*)Module1.GetIntPointer((IntPointerHolder2*)&l) == b);
     }
 
     [Fact]
@@ -125,7 +125,7 @@ public unsafe class ModuleJobsTests
     }
 
     [Fact]
-    public void FruAddsLinkedNodes()
+    public void AddNodesLinksThem()
     {
         MapDesignObj* m = Design(P(0, 0), P(1, 0), P(2, 0));
         Assert.Equal(new[] { 0, 0, 0, 1, 0, 0, 2, 0, 0.0 }, Doubles(m->design.nodes.items, m->design.nodes.count * 3));
@@ -134,31 +134,31 @@ public unsafe class ModuleJobsTests
     }
 
     [Fact]
-    public void FrvInsertsNodeWhenOpenForWrite()
+    public void InsertNodeWhenOpenForWrite()
     {
         MapDesignObj* m = Design(P(1, 1));
         LineNode n = new LineNode { position = P(2, 3) };
-        Assert.True(Module1.frv(m, &n, 0) == 2 && Module1.frv(m, &n, 1) == 3 && Module1.frv(m, null, 1) == 0);
+        Assert.True(Module1.InsertNode(m, &n, 0) == 2 && Module1.InsertNode(m, &n, 1) == 3 && Module1.InsertNode(m, null, 1) == 0);
         Assert.Equal(new[] { 1, 1, 0, 3, 4, 0, 2, 3, 0.0 }, Doubles(m->design.nodes.items, 9));
         Assert.Equal(1, m->wrapper.entity.graphicsModified);
         Module1.CloseObject((AcDbObject*)m);
         IntPtr mp = (IntPtr)m, np = (IntPtr)(&n);
-        Assert.Throws<InvalidOperationException>(() => Module1.frv((MapDesignObj*)mp, (LineNode*)np, 1));
+        Assert.Throws<InvalidOperationException>(() => Module1.InsertNode((MapDesignObj*)mp, (LineNode*)np, 1));
         Assert.Equal(3, m->design.nodes.count);
     }
 
     [Fact]
-    public void FsiFsjCollectInsideTheFace()
+    public void FindLinesAndNodesInsideTheFace()
     {
         MapDesignObj* m = Design(P(0.5, 0.5), P(0.25, 0.75, 5), P(2, 0.5));
         Face3D face = new Face3D { p0 = P(0, 0), p1 = P(1, 0), p2 = P(1, 1), p3 = P(0, 1) };
         Point3D view = P(0, 0, 1);
         IntPointerHolder nodes = default, lines = default, side = default;
-        Assert.Equal(new[] { 2, 0, 1 }, new[] { Module1.fsj(m, &face, &view, &nodes), *Module1.GetIntAt(&nodes, 0), *Module1.GetIntAt(&nodes, 1) });
-        Assert.True(Module1.fsi(m, &face, &view, &lines) == 1 && *Module1.GetIntAt(&lines, 0) == 0);
+        Assert.Equal(new[] { 2, 0, 1 }, new[] { Module1.FindNodesInFace(m, &face, &view, &nodes), *Module1.GetIntAt(&nodes, 0), *Module1.GetIntAt(&nodes, 1) });
+        Assert.True(Module1.FindLinesInFace(m, &face, &view, &lines) == 1 && *Module1.GetIntAt(&lines, 0) == 0);
         face = new Face3D { p0 = P(0, 0, -1), p1 = P(0, 0.6, -1), p2 = P(0, 0.6, 6), p3 = P(0, 0, 6) };
         view = P(1, 0, 0);
-        Assert.Equal(new[] { 2, 0, 2 }, new[] { Module1.fsj(m, &face, &view, &side), *Module1.GetIntAt(&side, 0), *Module1.GetIntAt(&side, 1) });
+        Assert.Equal(new[] { 2, 0, 2 }, new[] { Module1.FindNodesInFace(m, &face, &view, &side), *Module1.GetIntAt(&side, 0), *Module1.GetIntAt(&side, 1) });
     }
 
     [Fact]
@@ -217,14 +217,14 @@ public unsafe class ModuleJobsTests
         Assert.Equal((ConnectorType)7, Module1.GetConnectorType(&end));
         DuctEndInfo info = default;
         new Span<byte>(&info, 56).Fill(0xFF);
-        Module1.gdj(&info);
+        Module1.ConstructDuctEndInfoDefault(&info);
         Assert.Equal(new byte[56], new Span<byte>(&info, 56).ToArray());
     }
 
     [Fact]
     public void SetMapDatabaseSwitches()
     {
-        MapDatabase* master = Module1.MasterDatabase(), custom = (MapDatabase*)Module1.gnz(8);
+        MapDatabase* master = Module1.MasterDatabase(), custom = (MapDatabase*)Module1.AllocateObject(8);
         try
         {
             Module1.SetMapDatabase(custom);
@@ -239,35 +239,35 @@ public unsafe class ModuleJobsTests
     }
 
     [Fact]
-    public void FzqSetsOrienterFromARecordThatOpens()
+    public void SetTextStyleFromARecordThatOpens()
     {
         AcDbObjectId id = Module1.FindRecord(Module1.CreateDatabase()->textStyleTable, "Standard");
         ((AcDbTextStyleTableRecord*)id.stub->obj)->xScale = 0.5;
         TextOrienter o = default; AcGiTextStyle style = default;
-        Assert.True(Module1.fzq(&o, &style, id, 2.5));
-        Assert.False(Module1.fzq(&o, &style, default, 9));
+        Assert.True(Module1.SetTextStyle(&o, &style, id, 2.5));
+        Assert.False(Module1.SetTextStyle(&o, &style, default, 9));
         Assert.Equal((2.5, 0.5, 1.25), (o.height, o.widthFactor, o.charWidth));
         Assert.Equal(0, ((AcDbObject*)id.stub->obj)->openedFor);
     }
 
     [Fact]
-    public void GbmThrowsForFailures()
+    public void CheckHResultThrowsForFailures()
     {
-        Assert.Equal(-5, Assert.Throws<COMException>(() => Module1.gbm(-5)).HResult);
-        Module1.gbm(1);
+        Assert.Equal(-5, Assert.Throws<COMException>(() => Module1.CheckHResult(-5)).HResult);
+        Module1.CheckHResult(1);
     }
 
     [Fact]
-    public void GbqCopiesOrThrows()
+    public void CopyVariantCopiesOrThrows()
     {
         _variant_t src = default, dst = default;
         src.variant.vt = 5; src.variant.llVal = 1234;
-        Assert.True(Module1.gbq(&dst, &src) == &dst && dst.variant.vt == 5 && dst.variant.llVal == 1234);
+        Assert.True(Module1.CopyVariant(&dst, &src) == &dst && dst.variant.vt == 5 && dst.variant.llVal == 1234);
         src.variant.vt = 10;
-        Assert.True(Module1.gbq(&dst, &src) == &dst && dst.variant.vt == 10);
+        Assert.True(Module1.CopyVariant(&dst, &src) == &dst && dst.variant.vt == 10);
         src.variant.vt = 8;
         IntPtr s = (IntPtr)(&src), d = (IntPtr)(&dst);
-        Assert.Equal(unchecked((int)0x80020008), Assert.Throws<COMException>(() => Module1.gbq((_variant_t*)d, (_variant_t*)s)).HResult);
+        Assert.Equal(unchecked((int)0x80020008), Assert.Throws<COMException>(() => Module1.CopyVariant((_variant_t*)d, (_variant_t*)s)).HResult);
     }
 
     [Fact]
@@ -275,7 +275,7 @@ public unsafe class ModuleJobsTests
     {
         int l = 3, r = 3, big = 4;
         Assert.True(Module1.MaxIntPointer(&l, &r) == &l && Module1.MaxIntPointer(&l, &big) == &big);
-        Assert.Equal(new[] { 4, 4, 7, 7 }, new[] { Module1.ftn(4, 9), Module1.ftn(9, 4), Module1.MaxInt(3, 7), Module1.MaxInt(7, 3) });
+        Assert.Equal(new[] { 4, 4, 7, 7 }, new[] { Module1.MinInt(4, 9), Module1.MinInt(9, 4), Module1.MaxInt(3, 7), Module1.MaxInt(7, 3) });
         Assert.Equal(new[] { 1, 1, 2, 2.0 }, new[] { Module1.MinDouble(2, 1), Module1.MinDouble(1, double.NaN), Module1.MaxDouble(1, 2), Module1.MaxDouble(2, double.NaN) });
         Assert.True(double.IsNaN(Module1.MinDouble(double.NaN, 1)) && double.IsNaN(Module1.MaxDouble(double.NaN, 1)));
         Assert.True(Module1.AbsoluteValue(-2) == 2 && double.IsNegative(Module1.AbsoluteValue(-0.0)));
@@ -299,13 +299,13 @@ public unsafe class ModuleJobsTests
         AcCmEntityColor c = new AcCmEntityColor { value = 5 }, c1 = default, c2 = default;
         AcCmTransparency t = new AcCmTransparency { value = 7 }, t1 = default;
         LinearGroupInfo g = new LinearGroupInfo { group = 2, count = 3, length = 4.5 }, g1 = default;
-        Assert.True(Module1.ftp(&c1, &c) == &c1 && Module1.gak(&c2, &c) == &c2 && Module1.gal(&t1, &t) == &t1 && Module1.gbh(&g1, &g) == &g1);
+        Assert.True(Module1.AssignColor(&c1, &c) == &c1 && Module1.InitColor(&c2, &c) == &c2 && Module1.AssignTransparency(&t1, &t) == &t1 && Module1.AssignLinearGroupInfo(&g1, &g) == &g1);
         Assert.Equal((5, 5, 7, g), (c1.value, c2.value, t1.value, g1));
         AcGiTextStyle source = default, target = default;
         AcGiTextStyleData* data = Module1.WritableTextStyle(&source);
         data->xScale = 0.5;
-        Assert.True(Module1.gcg(&target, &source) == &target && target.parameter.shared.data == data && data->references == 2);
-        Module1.gci(&target.parameter);
+        Assert.True(Module1.AssignTextStyle(&target, &source) == &target && target.parameter.shared.data == data && data->references == 2);
+        Module1.DestroyParameter(&target.parameter);
         Assert.True(target.parameter.shared.data == null && source.parameter.shared.data == data && data->references == 1 && data->xScale == 0.5);
     }
 
@@ -318,7 +318,7 @@ public unsafe class ModuleJobsTests
             foreach (var (reason, expected) in new[] { (uint.MaxValue, "FFFT"), (1u, "TTFF"), (0u, "TFTF"), (2u, "TFFT") })
             {
                 Module1.__native_dllmain_reason = reason;
-                Assert.Equal(expected, string.Concat(Array.ConvertAll(new[] { Module1.gia(), Module1.gib(), Module1.gic(), Module1.gid() }, b => b ? "T" : "F")));
+                Assert.Equal(expected, string.Concat(Array.ConvertAll(new[] { Module1.IsInDllMain(), Module1.IsInProcessAttach(), Module1.IsInProcessDetach(), Module1.IsSafeForManagedCode() }, b => b ? "T" : "F")));
             }
         }
         finally { Module1.__native_dllmain_reason = saved; }
@@ -328,19 +328,19 @@ public unsafe class ModuleJobsTests
     public void ModuleLoadedThenUnloaded()
     {
         var init = __enative_startup_state.__initialized;
-        Assert.True(Module1.gio() && !Module1.gin() && Module1.__native_startup_state == init);
-        Assert.Contains(new EventHandler(Module1.gjh), CrtImplementationDetails.ModuleUninitializer._ModuleUninitializer.Handlers);
+        Assert.True(Module1.IsDefaultDomainInitialized() && !Module1.NeedsInitialization() && Module1.__native_startup_state == init);
+        Assert.Contains(new EventHandler(Module1.OnModuleUnload), CrtImplementationDetails.ModuleUninitializer._ModuleUninitializer.Handlers);
         try
         {
             bool seen = false;
-            Module1.exitCallbacks.Add(() => seen = Module1.dwg);
-            Module1.dws = false;
-            Assert.True(Module1.gjf(null) == 0 && seen && Module1.__native_startup_state == init);
-            Module1.dws = true;
-            Module1.gjf(null);
-            Assert.True(!Module1.dwg && !Module1.dwj && !Module1.dws && Module1.gin() && Module1.__native_startup_state == 0);
+            Module1.exitCallbacks.Add(() => seen = Module1.perProcessInitialized);
+            Module1.nativeStartupDone = false;
+            Assert.True(Module1.UninitializeModule(null) == 0 && seen && Module1.__native_startup_state == init);
+            Module1.nativeStartupDone = true;
+            Module1.UninitializeModule(null);
+            Assert.True(!Module1.perProcessInitialized && !Module1.nativeInitialized && !Module1.nativeStartupDone && Module1.NeedsInitialization() && Module1.__native_startup_state == 0);
         }
-        finally { Module1.gip(); }
-        Assert.True(!Module1.gin() && Module1.dws && Module1.dwj && Module1.__native_startup_state == init);
+        finally { Module1.InitializeDefaultAppDomainCore(); }
+        Assert.True(!Module1.NeedsInitialization() && Module1.nativeStartupDone && Module1.nativeInitialized && Module1.__native_startup_state == init);
     }
 }
