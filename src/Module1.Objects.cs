@@ -168,7 +168,7 @@ internal unsafe partial class Module1
 
     internal static Acad.ErrorStatus MapDesignObjTransformedCopy(MapDesignObj* mapsObj, AcGeMatrix3d* xform, AcDbEntity** ent)
     {
-        return 0;
+        return Acad.ErrorStatus.eOk;
     }
 
     internal static Acad.ErrorStatus MapDesignObjIntersectWith(MapDesignObj* mapObj, AcDbEntity* ent, AcDb.Intersect intType, Point3dArray* points, int thisGsMarker, int otherGsMarker)
@@ -180,7 +180,7 @@ internal unsafe partial class Module1
 
     internal static Acad.ErrorStatus MapDesignObjIntersectWith(MapDesignObj* mapsObj, AcDbEntity* ent, AcDb.Intersect intType, AcGePlane* projPlane, Point3dArray* points, int thisGsMarker, int otherGsMarker)
     {
-        return 0;
+        return Acad.ErrorStatus.eOk;
     }
 
     internal static void DrawLineSection(MapDesignObj* mapObj, AcGiCommonDraw* mode, LineSection* line)
@@ -352,7 +352,7 @@ internal unsafe partial class Module1
 
     internal static Acad.ErrorStatus CalvezaMapWrapperStretchPoints(CALVEZAMapWrapper* wrapper, Point3dArray* stretchPoints)
     {
-        return 0;
+        return Acad.ErrorStatus.eOk;
     }
 
     internal static Acad.ErrorStatus CalvezaMapWrapperMovePoints(CALVEZAMapWrapper* wrapper, IndexList* indices, AcGeVector3d* offset)
@@ -360,17 +360,17 @@ internal unsafe partial class Module1
         // The object is opened for write even though no grip is moved and success is returned, so
         // the object is still flagged as modified.
         AssertWriteEnabled((AcDbObject*)wrapper, 1, 1);
-        return 0;
+        return Acad.ErrorStatus.eOk;
     }
 
     internal static Acad.ErrorStatus CalvezaMapWrapperTransformedCopy(CALVEZAMapWrapper* wrapper, AcGeMatrix3d* xform, AcDbEntity** ent)
     {
-        return 0;
+        return Acad.ErrorStatus.eOk;
     }
 
     internal static Acad.ErrorStatus CalvezaMapWrapperGeomExtents(CALVEZAMapWrapper* wrapper, AcDbExtents* extents)
     {
-        return 0;
+        return Acad.ErrorStatus.eOk;
     }
 
     internal static LineSegment* GetSegmentAt(NativeSegments* segments, int which)
@@ -417,17 +417,8 @@ internal unsafe partial class Module1
     [return: MarshalAs(UnmanagedType.U1)]
     internal static bool ContainsObjectId(ObjectIdArray* ids, AcDbObjectId* value, int start)
     {
-        int num;
         // A result of -1 from the search means not found; any other index counts as present.
-        if (FindObjectId(ids, value, start) == -1)
-        {
-            num = 0;
-        }
-        else
-        {
-            num = 1;
-        }
-        return (byte)num != 0;
+        return FindObjectId(ids, value, start) != -1;
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
@@ -463,11 +454,11 @@ internal unsafe partial class Module1
             // bounds the copy.
             if (sameBuffer)
             {
-                memmove_s((void*)dest, bufferLength * 16, (void*)source, count * 16);
+                memmove_s(dest, bufferLength * 16, source, count * 16);
             }
             else
             {
-                memcpy_s((void*)dest, bufferLength * 16, (void*)source, count * 16);
+                memcpy_s(dest, bufferLength * 16, source, count * 16);
             }
         }
     }
@@ -485,7 +476,7 @@ internal unsafe partial class Module1
     [System.Runtime.CompilerServices.SpecialName]
     internal static std.exception_ptr* AssignExceptionPtr(std.exception_ptr* target, std.exception_ptr* source)
     {
-        __ExceptionPtrCopy((void*)target, (void*)source);
+        __ExceptionPtrCopy(target, source);
         return target;
     }
 
@@ -1322,80 +1313,31 @@ internal unsafe partial class Module1
     [return: MarshalAs(UnmanagedType.U1)]
     internal static bool IsInDllMain()
     {
-        int num;
         // All-ones means the native DllMain reason was never set, so the module was not entered
         // through the native loader.
-        if (__native_dllmain_reason == uint.MaxValue)
-        {
-            num = 0;
-        }
-        else
-        {
-            num = 1;
-        }
-        return (byte)num != 0;
+        return __native_dllmain_reason != uint.MaxValue;
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
     internal static bool IsInProcessAttach()
     {
-        int num;
         // Reason 1 is process attach.
-        if (__native_dllmain_reason == 1)
-        {
-            num = 1;
-        }
-        else
-        {
-            num = 0;
-        }
-        return (byte)num != 0;
+        return __native_dllmain_reason == 1;
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
     internal static bool IsInProcessDetach()
     {
-        int num;
         // Reason 0 is process detach.
-        if (__native_dllmain_reason == 0)
-        {
-            num = 1;
-        }
-        else
-        {
-            num = 0;
-        }
-        return (byte)num != 0;
+        return __native_dllmain_reason == 0;
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
     internal static bool IsSafeForManagedCode()
     {
-        int num;
-        if (__native_dllmain_reason == uint.MaxValue)
-        {
-            num = 0;
-        }
-        else
-        {
-            num = 1;
-        }
         // When no reason was recorded this returns true; otherwise true only for reasons other
         // than attach and detach, such as thread notifications.
-        if ((byte)num == 0)
-        {
-            return true;
-        }
-        int num2;
-        if ((__native_dllmain_reason != 1) && (__native_dllmain_reason != 0))
-        {
-            num2 = 1;
-        }
-        else
-        {
-            num2 = 0;
-        }
-        return (byte)num2 != 0;
+        return __native_dllmain_reason == uint.MaxValue || (__native_dllmain_reason != 1 && __native_dllmain_reason != 0);
     }
 
     internal static void ThrowNestedModuleLoadException(Exception innerException, Exception nestedException)
@@ -1422,7 +1364,7 @@ internal unsafe partial class Module1
     internal static unsafe int gik(void* pmcookie)
     {
         // Keeps the call from being reduced to a no-op while still reporting success.
-        GC.KeepAlive((object)int.MaxValue);
+        GC.KeepAlive(int.MaxValue);
         return 0;
     }
 
@@ -1430,18 +1372,9 @@ internal unsafe partial class Module1
     [return: MarshalAs(UnmanagedType.U1)]
     internal static bool NeedsInitialization()
     {
-        int num;
         // The && binds tighter than ||, so the startup-state check applies only to the second
         // branch; the first branch alone is enough to return true.
-        if ((HasPerProcessInitialization() && !perProcessInitialized) || (HasNativeInitialization() && !nativeInitialized) && (int)__native_startup_state == 0)
-        {
-            num = 1;
-        }
-        else
-        {
-            num = 0;
-        }
-        return (byte)num != 0;
+        return (HasPerProcessInitialization() && !perProcessInitialized) || (HasNativeInitialization() && !nativeInitialized) && __native_startup_state == __enative_startup_state.__uninitialized;
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
@@ -1467,22 +1400,22 @@ internal unsafe partial class Module1
 
     internal static void git()
     {
-        dvr = (CrtImplementationDetails.Progress.State)0;
+        dvr = CrtImplementationDetails.Progress.State.NotStarted;
     }
 
     internal static void giu()
     {
-        dvz = (CrtImplementationDetails.Progress.State)0;
+        dvz = CrtImplementationDetails.Progress.State.NotStarted;
     }
 
     internal static void giv()
     {
-        dwh = (CrtImplementationDetails.Progress.State)0;
+        dwh = CrtImplementationDetails.Progress.State.NotStarted;
     }
 
     internal static void giw()
     {
-        dvw = (CrtImplementationDetails.Progress.State)0;
+        dvw = CrtImplementationDetails.Progress.State.NotStarted;
     }
 
     [System.Security.SecurityCritical]
@@ -1521,7 +1454,7 @@ internal unsafe partial class Module1
         if (nativeStartupDone)
         {
             _cexit();
-            __native_startup_state = (__enative_startup_state)0;
+            __native_startup_state = __enative_startup_state.__uninitialized;
             nativeStartupDone = false;
         }
         nativeInitialized = false;

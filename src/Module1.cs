@@ -1,7 +1,4 @@
-using System;
-using System.Diagnostics;
 using System.Runtime.InteropServices;
-using Exception = System.Exception;
 
 internal partial class Module1
 {
@@ -62,7 +59,7 @@ internal partial class Module1
         {
             if (!constructed)
             {
-                delete((void*)memory);
+                delete(memory);
             }
         }
         // When allocation returns null, copy is null here and is passed on as null to
@@ -79,7 +76,7 @@ internal partial class Module1
     {
         if (pBuf != null)
         {
-            FreeMemory((void*)pBuf);
+            FreeMemory(pBuf);
         }
         return true;
     }
@@ -89,7 +86,7 @@ internal partial class Module1
     {
         if (pBuf != null)
         {
-            FreeMemory((void*)pBuf);
+            FreeMemory(pBuf);
         }
         return true;
     }
@@ -108,11 +105,11 @@ internal partial class Module1
             // only valid for separate buffers.
             if (bSameBuffer)
             {
-                memmove_s((void*)pDest, nBufLen * 8, (void*)pSource, nCount * 8);
+                memmove_s(pDest, nBufLen * 8, pSource, nCount * 8);
             }
             else
             {
-                memcpy_s((void*)pDest, nBufLen * 8, (void*)pSource, nCount * 8);
+                memcpy_s(pDest, nBufLen * 8, pSource, nCount * 8);
             }
         }
     }
@@ -192,7 +189,7 @@ internal partial class Module1
         {
             if (!constructed)
             {
-                delete((void*)memory);
+                delete(memory);
             }
         }
         CopyAnnotationData(a, copy);
@@ -289,11 +286,11 @@ internal partial class Module1
         {
             if (bSameBuffer)
             {
-                memmove_s((void*)pDest, nBufLen * 24, (void*)pSource, nCount * 24);
+                memmove_s(pDest, nBufLen * 24, pSource, nCount * 24);
             }
             else
             {
-                memcpy_s((void*)pDest, nBufLen * 24, (void*)pSource, nCount * 24);
+                memcpy_s(pDest, nBufLen * 24, pSource, nCount * 24);
             }
         }
     }
@@ -307,11 +304,11 @@ internal partial class Module1
         {
             if (bSameBuffer)
             {
-                memmove_s((void*)pDest, nBufLen * 8, (void*)pSource, nCount * 8);
+                memmove_s(pDest, nBufLen * 8, pSource, nCount * 8);
             }
             else
             {
-                memcpy_s((void*)pDest, nBufLen * 8, (void*)pSource, nCount * 8);
+                memcpy_s(pDest, nBufLen * 8, pSource, nCount * 8);
             }
         }
     }
@@ -321,7 +318,7 @@ internal partial class Module1
     {
         if (pBuf != null)
         {
-            FreeMemory((void*)pBuf);
+            FreeMemory(pBuf);
         }
         return true;
     }
@@ -571,7 +568,7 @@ internal partial class Module1
         {
             if (!constructed)
             {
-                delete((void*)memory);
+                delete(memory);
             }
         }
         CopyAnnotationData((Annotation*)a, (Annotation*)copy);
@@ -594,7 +591,7 @@ internal partial class Module1
     /// </summary>
     internal static unsafe void SetMapDatabase(MapDatabase* db)
     {
-        if (db != null && (void*)db != (void*)MasterDatabase())
+        if (db != null && db != MasterDatabase())
         {
             UseCustomDatabase(db);
             // The custom-database flag is only written when it differs, so repeated calls with the
@@ -748,9 +745,9 @@ internal partial class Module1
         DestroyConnBase(a);
         if ((flags & 1u) != 0)
         {
-            delete((void*)a);
+            delete(a);
         }
-        return (void*)a;
+        return a;
     }
 
     internal static unsafe void ResetConnectorHolder(ConnectorHolder* a)
@@ -928,7 +925,7 @@ internal partial class Module1
         {
             if (!constructed)
             {
-                delete((void*)memory);
+                delete(memory);
             }
         }
         AssignMapsCadInfo(copy, a);
@@ -940,9 +937,9 @@ internal partial class Module1
         DestroyCadSplitters(a);
         if ((flags & 1u) != 0)
         {
-            delete((void*)a);
+            delete(a);
         }
-        return (void*)a;
+        return a;
     }
 
     internal static unsafe void* DeleteCadAirturns(CadAirturns* a, uint flags)
@@ -950,9 +947,9 @@ internal partial class Module1
         DestroyCadAirturns(a);
         if ((flags & 1u) != 0)
         {
-            delete((void*)a);
+            delete(a);
         }
-        return (void*)a;
+        return a;
     }
 
     internal static unsafe void* DeleteCentreLine(CentreLine* a, uint flags)
@@ -960,9 +957,9 @@ internal partial class Module1
         DestroyCentreLine(a);
         if ((flags & 1u) != 0)
         {
-            delete((void*)a);
+            delete(a);
         }
-        return (void*)a;
+        return a;
     }
 
     /// <summary>
@@ -1031,16 +1028,10 @@ internal partial class Module1
         ItemStruct* item = GetItemStruct(a, 1);
         if (item != null)
         {
-            int flag;
-            if (ItemIsCoupler(item) == 0)
+            if (ItemIsCoupler(item) != 0)
             {
-                flag = result;
+                result = 1;
             }
-            else
-            {
-                flag = 1;
-            }
-            result = flag;
         }
         return result;
     }
@@ -1051,16 +1042,10 @@ internal partial class Module1
         ItemStruct* item = GetItemStruct(a, 1);
         if (item != null)
         {
-            int flag;
-            if (ItemIsKindA(item) == 0)
+            if (ItemIsKindA(item) != 0)
             {
-                flag = result;
+                result = 1;
             }
-            else
-            {
-                flag = 1;
-            }
-            result = flag;
         }
         return result;
     }
@@ -1071,16 +1056,10 @@ internal partial class Module1
         ItemStruct* item = GetItemStruct(a, 1);
         if (item != null)
         {
-            int flag;
-            if (ItemIsKindB(item) == 0)
+            if (ItemIsKindB(item) != 0)
             {
-                flag = result;
+                result = 1;
             }
-            else
-            {
-                flag = 1;
-            }
-            result = flag;
         }
         return result;
     }
@@ -1108,16 +1087,10 @@ internal partial class Module1
         }
         if (result == 0 && treatCouplerAsStraight != 0)
         {
-            int flag;
-            if (IsCoupler(a) == 0)
+            if (IsCoupler(a) != 0)
             {
-                flag = result;
+                result = 1;
             }
-            else
-            {
-                flag = 1;
-            }
-            result = flag;
         }
         return result;
     }
@@ -1289,9 +1262,9 @@ internal partial class Module1
         DestroyFace3D(a);
         if ((flags & 1u) != 0)
         {
-            delete((void*)a);
+            delete(a);
         }
-        return (void*)a;
+        return a;
     }
 
     internal static unsafe void* DeleteDuctEndInfo(DuctEndInfo* a, uint flags)
@@ -1299,9 +1272,9 @@ internal partial class Module1
         DestroyDuctEndInfo(a);
         if ((flags & 1u) != 0)
         {
-            delete((void*)a);
+            delete(a);
         }
-        return (void*)a;
+        return a;
     }
 
     internal static unsafe MultiDynArrayLine* GetLines(LineArrayHolder* a)
@@ -1334,7 +1307,7 @@ internal partial class Module1
     {
         if (pBuf != null)
         {
-            FreeMemory((void*)pBuf);
+            FreeMemory(pBuf);
         }
         return true;
     }
@@ -1361,9 +1334,9 @@ internal partial class Module1
         DestroyRect3D((Rect3D*)a);
         if ((flags & 1u) != 0)
         {
-            delete((void*)a);
+            delete(a);
         }
-        return (void*)a;
+        return a;
     }
 
     internal static unsafe void* DeleteLineInfo(LineInfo* a, uint flags)
@@ -1371,9 +1344,9 @@ internal partial class Module1
         DestroyLineInfo(a);
         if ((flags & 1u) != 0)
         {
-            delete((void*)a);
+            delete(a);
         }
-        return (void*)a;
+        return a;
     }
 
     internal static unsafe void ReleaseItemHolderI(ItemHolderI* a)
@@ -1410,11 +1383,11 @@ internal partial class Module1
         {
             if (bSameBuffer)
             {
-                memmove_s((void*)pDest, nBufLen * 4, (void*)pSource, nCount * 4);
+                memmove_s(pDest, nBufLen * 4, pSource, nCount * 4);
             }
             else
             {
-                memcpy_s((void*)pDest, nBufLen * 4, (void*)pSource, nCount * 4);
+                memcpy_s(pDest, nBufLen * 4, pSource, nCount * 4);
             }
         }
     }
@@ -1425,11 +1398,11 @@ internal partial class Module1
         {
             if (bSameBuffer)
             {
-                memmove_s((void*)pDest, nBufLen * 8, (void*)pSource, nCount * 8);
+                memmove_s(pDest, nBufLen * 8, pSource, nCount * 8);
             }
             else
             {
-                memcpy_s((void*)pDest, nBufLen * 8, (void*)pSource, nCount * 8);
+                memcpy_s(pDest, nBufLen * 8, pSource, nCount * 8);
             }
         }
     }
@@ -1439,7 +1412,7 @@ internal partial class Module1
     {
         if (pBuf != null)
         {
-            FreeMemory((void*)pBuf);
+            FreeMemory(pBuf);
         }
         return true;
     }
