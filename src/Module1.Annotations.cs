@@ -86,7 +86,7 @@ internal unsafe partial class Module1
     }
 
     // An annotation owns its positions and directions in the viewports.
-    internal static void ebv(Annotation* a)
+    internal static void DestroyAnnotation(Annotation* a)
     {
         DestroyPositionHolder(&a->positions);
         DestroyDirectionHolder(&a->directions);
@@ -94,37 +94,37 @@ internal unsafe partial class Module1
 
     internal static void DestroyAliasTexts(AliasTexts* a)
     {
-        ebv((Annotation*)a);
+        DestroyAnnotation((Annotation*)a);
     }
 
     internal static void DestroyCustomObjText(CustomObjText* a)
     {
-        ebv((Annotation*)a);
+        DestroyAnnotation((Annotation*)a);
     }
 
     internal static void DestroyDimension(Dimension* a)
     {
-        ebv((Annotation*)a);
+        DestroyAnnotation((Annotation*)a);
     }
 
     internal static void DestroyDuctSets(DuctSets* a)
     {
-        ebv((Annotation*)a);
+        DestroyAnnotation((Annotation*)a);
     }
 
     internal static void DestroyDuctSizes(DuctSizes* a)
     {
-        ebv((Annotation*)a);
+        DestroyAnnotation((Annotation*)a);
     }
 
     internal static void DestroyElevations(Elevations* a)
     {
-        ebv((Annotation*)a);
+        DestroyAnnotation((Annotation*)a);
     }
 
     internal static void DestroyItemNum(ItemNum* a)
     {
-        ebv((Annotation*)a);
+        DestroyAnnotation((Annotation*)a);
     }
 
     internal static void DestroyAnnotMod(AnnotMod* a)
@@ -146,7 +146,7 @@ internal unsafe partial class Module1
         {
             return;
         }
-        ebv(target);
+        DestroyAnnotation(target);
         *target = *source;
         *(NativeList*)&target->positions = default;
         *(NativeList*)&target->directions = default;

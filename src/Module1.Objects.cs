@@ -75,7 +75,7 @@ internal unsafe partial class Module1
 
     internal static void* DeleteAnnotation(Annotation* annotation, uint flags)
     {
-        ebv(annotation);
+        DestroyAnnotation(annotation);
         if (((uint)flags & 1) != 0)
         {
             delete(annotation);
