@@ -148,8 +148,8 @@ internal unsafe partial class Module1
         }
         DestroyAnnotation(target);
         *target = *source;
-        *(NativeList*)&target->positions = default;
-        *(NativeList*)&target->directions = default;
+        target->positions = default;
+        target->directions = default;
         CopyList(&target->positions, &source->positions, sizeof(Annotation.PositionInViewport));
         CopyList(&target->directions, &source->directions, sizeof(Annotation.DirectionInViewport));
     }

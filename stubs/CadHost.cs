@@ -459,7 +459,7 @@ internal unsafe partial class Module1
         if (a->logicalLength == a->physicalLength)
         {
             int length = a->physicalLength + Math.Max(a->growLength, 8);
-            AcGePoint3d* buffer = (AcGePoint3d*)@new((ulong)length * 24);
+            AcGePoint3d* buffer = (AcGePoint3d*)@new((ulong)length * (ulong)sizeof(AcGePoint3d));
             CopyPoints(buffer, (ulong)length, a->buffer, (ulong)a->logicalLength, true, false);
             FreePoint3dArrayBuffer(a, a->buffer, (ulong)a->physicalLength);
             a->buffer = buffer;
@@ -473,7 +473,7 @@ internal unsafe partial class Module1
         if (a->logicalLength == a->physicalLength)
         {
             int length = a->physicalLength + Math.Max(a->growLength, 8);
-            AcDbObjectId* buffer = (AcDbObjectId*)@new((ulong)length * 8);
+            AcDbObjectId* buffer = (AcDbObjectId*)@new((ulong)length * (ulong)sizeof(AcDbObjectId));
             CopyObjectIds(buffer, (ulong)length, a->buffer, (ulong)a->logicalLength, true, false);
             FreeObjectIdArrayBuffer(a, a->buffer, (ulong)a->physicalLength);
             a->buffer = buffer;
@@ -487,7 +487,7 @@ internal unsafe partial class Module1
         if (a->logicalLength == a->physicalLength)
         {
             int length = a->physicalLength + Math.Max(a->growLength, 8);
-            int* buffer = (int*)@new((ulong)length * 4);
+            int* buffer = (int*)@new((ulong)length * sizeof(int));
             CopyInts(buffer, (ulong)length, a->buffer, (ulong)a->logicalLength, true, false);
             FreeIndexListBuffer(a, a->buffer, (ulong)a->physicalLength);
             a->buffer = buffer;
@@ -557,7 +557,7 @@ internal unsafe partial class Module1
     // A DXF item is its group code followed by an 8-byte value.
     internal static void DxfWrite(AcDbDxfFiler* filer, int code, void* value)
     {
-        FilerWrite((AcDbDwgFiler*)filer, &code, 4);
+        FilerWrite((AcDbDwgFiler*)filer, &code, sizeof(int));
         FilerWrite((AcDbDwgFiler*)filer, value, 8);
     }
 
@@ -565,7 +565,7 @@ internal unsafe partial class Module1
     {
         int found;
         int start = filer->position;
-        if (!FilerRead((AcDbDwgFiler*)filer, &found, 4))
+        if (!FilerRead((AcDbDwgFiler*)filer, &found, sizeof(int)))
         {
             return Acad.ErrorStatus.eEndOfFile;
         }
@@ -629,7 +629,7 @@ internal unsafe partial class Module1
     internal static Acad.ErrorStatus EntityDwgOutFields(AcDbEntity* ent, AcDbDwgFiler* filer)
     {
         ulong handle = ent->obj.stub == null ? 0 : ent->obj.stub->handle;
-        FilerWrite(filer, &handle, 8);
+        FilerWrite(filer, &handle, sizeof(ulong));
         FilerWrite(filer, (byte*)ent + sizeof(AcDbObject), sizeof(AcDbEntity) - sizeof(AcDbObject));
         return Acad.ErrorStatus.eOk;
     }
@@ -638,7 +638,7 @@ internal unsafe partial class Module1
     {
         ulong handle;
         AcDbEntity read = *ent;
-        if (!FilerRead(filer, &handle, 8) || !FilerRead(filer, (byte*)&read + sizeof(AcDbObject), sizeof(AcDbEntity) - sizeof(AcDbObject)))
+        if (!FilerRead(filer, &handle, sizeof(ulong)) || !FilerRead(filer, (byte*)&read + sizeof(AcDbObject), sizeof(AcDbEntity) - sizeof(AcDbObject)))
         {
             return Acad.ErrorStatus.eEndOfFile;
         }

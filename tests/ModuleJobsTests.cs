@@ -18,8 +18,8 @@ public unsafe class ModuleJobsTests
         Annotation* a = (Annotation*)Module1.CreateItemNum();
         for (int i = 1; i <= n; i++)
         {
-            ((Pos*)Module1.ListAdd(&a->positions, 32))->position.x = i;
-            ((Dir*)Module1.ListAdd(&a->directions, 32))->direction.x = -i;
+            ((Pos*)Module1.ListAdd(&a->positions, sizeof(Pos)))->position.x = i;
+            ((Dir*)Module1.ListAdd(&a->directions, sizeof(Dir)))->direction.x = -i;
         }
         return a;
     }
@@ -29,12 +29,12 @@ public unsafe class ModuleJobsTests
         Module1.acrxEntryPoint(AcRx.AppMsgCode.kInitAppMsg, null);
         MapDesignObj* m = (MapDesignObj*)Module1.acrxCreateObject("MapDesignObj");
         Point3DHolder h = default;
-        foreach (Point3D p in points) *(Point3D*)Module1.ListAdd(&h, 24) = p;
+        foreach (Point3D p in points) *(Point3D*)Module1.ListAdd(&h, sizeof(Point3D)) = p;
         Module1.AddNodes(m, &h);
         return m;
     }
 
-    static MapsContainer* Container(ItemStruct* item) => Module1.ConstructMapsContainer((MapsContainer*)Module1.AllocateObject(952), (long)item);
+    static MapsContainer* Container(ItemStruct* item) => Module1.ConstructMapsContainer((MapsContainer*)Module1.AllocateObject((ulong)sizeof(MapsContainer)), (long)item);
 
     [Fact]
     public void FactoriesConstructAndTypeIdsDiffer()
@@ -119,7 +119,7 @@ public unsafe class ModuleJobsTests
     public void UpdateLineIndexInsertsMinusOnes()
     {
         LineIndexHolder h = default;
-        foreach (int v in new[] { 10, 20, 30 }) *(int*)Module1.ListAdd(&h, 4) = v;
+        foreach (int v in new[] { 10, 20, 30 }) *(int*)Module1.ListAdd(&h, sizeof(int)) = v;
         Assert.Equal(5, Module1.UpdateLineIndex(&h, 1, 2));
         Assert.Equal(new[] { 10, -1, -1, 20, 30 }, Ints(h.list.items, 5));
     }
@@ -167,8 +167,8 @@ public unsafe class ModuleJobsTests
         ConnDef start = new ConnDef { metal = 1 }, end = default;
         ItemStruct item = new ItemStruct { isKindA = 2, isStraight = 1, isFlex = 1, startIndex = 5, endIndex = 6, startConnector = &start, endConnector = &end, measureA = 1.5, measureB = 2.5, cLineOffsetWidth = 0.1, cLineOffsetDepth = 0.2 };
         item.nomWidth[1] = 30; item.nomDepth[1] = 40;
-        Module1.ListAdd(&item.nodes, 24);
-        *(Point3D*)Module1.ListAdd(&item.nodes, 24) = P(4, 5, 6);
+        Module1.ListAdd(&item.nodes, sizeof(Point3D));
+        *(Point3D*)Module1.ListAdd(&item.nodes, sizeof(Point3D)) = P(4, 5, 6);
         MapsContainer* c = Container(&item);
         Assert.Equal(new[] { 0, 1, 0, 1, 1 }, new[] { Module1.IsCoupler(c), Module1.IsItemKindA(c), Module1.IsItemKindB(c), Module1.IsStraight(c, 0), Module1.IsFlex(&item, 0) });
         double w = 0, d = 0; int s = 0, e = 0;
